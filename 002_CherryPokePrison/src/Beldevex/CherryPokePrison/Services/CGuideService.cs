@@ -1,0 +1,12 @@
+using Microsoft.Xna.Framework.GamerServices;
+
+namespace VELRALIX.CherryPokePrison.Services
+{
+    public static class CGuideService
+    {
+        public static bool IsTrialMode()
+        {
+            return Guide.IsTrialMode;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VELRALIX.CherryPokePrison.GameStateManagement
+{
+    public enum PauseMenuStateEnum
+    {
+        Processing,
+        FadingToBlack,
+        Exiting
+    }
+}

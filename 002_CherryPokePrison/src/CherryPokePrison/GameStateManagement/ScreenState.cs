@@ -1,0 +1,10 @@
+namespace VELRALIX.CherryPokePrison.GameStateManagement
+{
+    public enum ScreenState
+    {
+        TransitionOn,
+        Active,
+        TransitionOff,
+        Hidden,
+    }
+}

@@ -1,0 +1,17 @@
+namespace VELRALIX.CherryPokePrison.GameStateManagement
+{
+    public enum BeerLifterStateEnum
+    {
+        TurnLightsOn,
+
+        WaitingForDrinkingBeerInput,
+        ProcessingWin,
+        ProcessingLoss,
+
+        TurnLightsOff,
+
+        ValidatingCode,
+
+        Exiting,
+    }
+}

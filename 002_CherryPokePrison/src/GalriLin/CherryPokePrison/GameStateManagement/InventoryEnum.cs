@@ -1,0 +1,10 @@
+namespace VELRALIX.CherryPokePrison.GameStateManagement
+{
+    public enum InventoryEnum
+    {
+        SelectItem,
+        CombineItems,
+        Buiding,
+        ViewItem,
+    }
+}

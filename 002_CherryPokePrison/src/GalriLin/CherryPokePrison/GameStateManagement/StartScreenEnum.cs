@@ -1,0 +1,13 @@
+namespace VELRALIX.CherryPokePrison.GameStateManagement
+{
+    public enum StartScreenEnum
+    {
+        LoadingTextures,
+        LoadingAudio,
+        LoadingSpriteSheets,
+        LoadingMisc,
+        ConnectingComponentServices,
+
+        Processing,
+    }
+}

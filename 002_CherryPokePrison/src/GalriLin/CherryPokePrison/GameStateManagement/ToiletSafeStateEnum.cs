@@ -1,0 +1,18 @@
+namespace VELRALIX.CherryPokePrison.GameStateManagement
+{
+    public enum ToiletSafeStateEnum
+    {
+        TurnLightsOn,
+        WaitingForInput,
+
+        RotateDialClockwiseInitialize,
+        RotateDialCounterClockwiseInitialize,
+        RotateDial,
+
+        ValidatingCode,
+        
+        TurnLightsOff,
+
+        Exiting
+    }
+}
