@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using System.Text;
 
-using VELRALIX.CherryPokePrison.Models.Enumerations;
 using VELRALIX.CherryPokePrison.Models.Entities;
 using VELRALIX.CherryPokePrison.Models.Locator;
 using VELRALIX.CherryPokePrison.Models.Containers;
