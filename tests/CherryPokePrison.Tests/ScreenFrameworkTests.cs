@@ -8,7 +8,8 @@ using Xunit;
 
 namespace VELRALIX.CherryPokePrison.Tests
 {
-    public class ScreenFrameworkTests : IClassFixture<GameFixture>
+    [Collection("Game")]
+    public class ScreenFrameworkTests
     {
         private class CTestScreen : CGameScreen
         {
@@ -150,19 +151,6 @@ namespace VELRALIX.CherryPokePrison.Tests
         {
             Assert.True(Guide.IsTrialMode);
             Assert.True(VELRALIX.CherryPokePrison.Services.CGuideService.IsTrialMode());
-        }
-    }
-
-    /// <summary>
-    /// MonoGame runs one Game a process: the tests that need one share it.
-    /// </summary>
-    public class GameFixture : IDisposable
-    {
-        public Game Game { get; } = new Game();
-
-        public void Dispose()
-        {
-            Game.Dispose();
         }
     }
 }
