@@ -1,22 +1,55 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using VELRALIX.CherryPokePrison.GameStateManagement;
 using Xunit;
 
 namespace VELRALIX.CherryPokePrison.Tests
 {
     /// <summary>
-    /// MonoGame runs one Game a process: the tests that need one share it, one test at a time.
+    /// MonoGame runs one Game a process: the tests that need one share the real game, started, one test at a time.
     /// </summary>
     public class GameFixture : IDisposable
     {
-        public Game Game { get; } = new Game();
+        public Game Game { get; } = new CherryPokePrison();
 
         public GameFixture()
         {
-            GraphicsDeviceManager pGraphicsDeviceManager = new GraphicsDeviceManager(Game);
-            ((IGraphicsDeviceManager)pGraphicsDeviceManager).CreateDevice();
-            Game.Content.RootDirectory = "Content";
+            Game.RunOneFrame();
+        }
+
+        public CScreenManager ScreenManager
+        {
+            get { return Game.Components.OfType<CScreenManager>().First(); }
+        }
+
+        public CGameScreen TopScreen
+        {
+            get { return ScreenManager.GetScreens().LastOrDefault(); }
+        }
+
+        /// <summary>
+        /// Runs the game a frame at a time until the condition holds.
+        /// </summary>
+        public void RunUntil(Func<bool> pCondition)
+        {
+            for (int i = 0; i < 2000 && !pCondition(); i++)
+            {
+                Game.RunOneFrame();
+            }
+            Assert.True(pCondition());
+        }
+
+        /// <summary>
+        /// The pads with the buttons newly pressed on one player's pad.
+        /// </summary>
+        public static CInputState Press(PlayerIndex pPlayerIndex, Buttons pButtons)
+        {
+            CInputState pCInputState = new CInputState();
+            pCInputState.CurrentGamePadStates[(int)pPlayerIndex] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(pButtons), new GamePadDPad());
+            return pCInputState;
         }
 
         /// <summary>

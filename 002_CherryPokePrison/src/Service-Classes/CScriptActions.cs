@@ -5,7 +5,6 @@ using VELRALIX.CherryPokePrison.Models.Locator;
 using VELRALIX.CherryPokePrison.Models.Scripts;
 using VELRALIX.CherryPokePrison.Views.Audio;
 using VELRALIX.CherryPokePrison.Views.Factory;
-using VELRALIX.CherryPokePrison.Views.Renderer;
 using VELRALIX.Utilities;
 using VELRALIX.CherryPokePrison.Enumerations;
 using Microsoft.Xna.Framework;

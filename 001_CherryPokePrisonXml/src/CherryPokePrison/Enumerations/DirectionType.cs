@@ -1,7 +1,8 @@
 namespace VELRALIX.CherryPokePrison.Enumerations
 {
   /// <summary>
-  /// Facing and moving directions: compass on the map, relative for the player's avatar.
+  /// Facing and moving directions. The map's avatar is drawn by the relative names, which stand for
+  /// the compass directions the player moves in.
   /// </summary>
   public enum DirectionType
   {
@@ -9,11 +10,11 @@ namespace VELRALIX.CherryPokePrison.Enumerations
     SOUTH,
     EAST,
     WEST,
-    FORWARD,
-    BACKWARD,
-    LEFT,
-    RIGHT,
-    DIRECTION_RIGHT
+    FORWARD = NORTH,
+    BACKWARD = SOUTH,
+    RIGHT = EAST,
+    LEFT = WEST,
+    DIRECTION_RIGHT = EAST
   }
 
 } // end of namespace

@@ -58,7 +58,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         protected override void LoadContent()
         {
             m_pSpriteBatch = new SpriteBatch(GraphicsDevice);
-            m_pSpriteFont = CFontFactory.GetInstance().GetGuiFont(Game, GuiFonts.MoireExtraBold36SpriteFont);
+            Game.Services.AddService(typeof(SpriteBatch), m_pSpriteBatch);
+            m_pSpriteFont = CFontFactory.GetInstance().GetGuiFont(Game, GuiFonts.MoireExtraBold30SpriteFont);
             m_pBlankTexture = new Texture2D(GraphicsDevice, 1, 1);
             m_pBlankTexture.SetData(new[] { Color.White });
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using VELRALIX.CherryPokePrison.EnumDeclaration;
 using VELRALIX.CherryPokePrison.GameStateManagement;
 
 namespace VELRALIX.CherryPokePrison.Views.ParticleSystem {

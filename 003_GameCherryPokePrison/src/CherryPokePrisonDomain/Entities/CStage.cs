@@ -7,7 +7,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities {
     using System.Collections.Generic;
     using System.Linq;
 
-    public class CStage {
+    public class CStage : ITrailer {
         private int m_iOID;
         private string m_sName;
         private StageTypeEnum m_pStageTypeEnum;

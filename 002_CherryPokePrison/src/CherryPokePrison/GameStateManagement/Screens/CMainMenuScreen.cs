@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using VELRALIX.CherryPokePrison.Services;
 using VELRALIX.CherryPokePrison.Views.Audio;
-using VELRALIX.CherryPokePrison.Views.Defaults;
-using VELRALIX.CherryPokePrison.Views.DictionaryParser;
 using VELRALIX.CherryPokePrison.Views.Factory;
 using VELRALIX.CherryPokePrison.Views.Locator;
 using Microsoft.Xna.Framework;

@@ -52,7 +52,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         CStage m_pCStage;
         CMiniGame m_pCMiniGame;
-        CVendingMachineScreen.VendingStateEnum m_pVendingStateEnum = VendingStateEnum.ChooseFlashSequenceInitialize;
+        VendingStateEnum m_pVendingStateEnum = VendingStateEnum.ChooseFlashSequenceInitialize;
 
         List<int> m_iButtonPressList = new List<int>();
         int m_iLevel;
@@ -68,7 +68,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             : base()
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CActor pCActorPlayer = pCLevel.GetPlayer();
+            CPlayer pCActorPlayer = pCLevel.GetPlayer();
 
             //Set State
             this.IsPopup = true;
@@ -115,7 +115,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void HandleInput(CInputState pCInputState)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CActor pCActorPlayer = pCLevel.GetPlayer();
+            CPlayer pCActorPlayer = pCLevel.GetPlayer();
 
             PlayerIndex ePlayerIndex = CServiceLocator.GetPlayerIndex();
 
@@ -201,7 +201,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void Update(GameTime pGameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CActor pCActorPlayer = pCLevel.GetPlayer();
+            CPlayer pCActorPlayer = pCLevel.GetPlayer();
 
             base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
 
@@ -406,7 +406,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Color pColorLightOverlay = new Color(0, 0, 0) * m_fLightsAlphaOffset;
 
             CLevel pCLevel = CModelLocator.GetLevel();
-            CActor pCActorPlayer = pCLevel.GetPlayer();
+            CPlayer pCActorPlayer = pCLevel.GetPlayer();
             Vector2 origin = new Vector2(0, 0);
             Vector2 v2Position = new Vector2(0, 0);
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using VELRALIX.CherryPokePrison.Services;
 using VELRALIX.CherryPokePrison.Models.Entities;
-using VELRALIX.CherryPokePrison.Controllers.Controlliers;
 
 namespace VELRALIX.CherryPokePrison.Controllers
 {

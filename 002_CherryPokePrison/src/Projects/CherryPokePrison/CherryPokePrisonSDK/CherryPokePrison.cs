@@ -67,6 +67,8 @@ namespace VELRALIX.CherryPokePrison
 
         protected override void Initialize()
         {
+            global::VELRALIX.CherryPokePrison.Services.CServiceLocator.Register(new Models.Storage.CSettings());
+
             //Create Media Player Manager
             Views.Audio.CAudioComponent pCAudioComponent = new Views.Audio.CAudioComponent(this);
             pCAudioComponent.Initialize();
@@ -162,7 +164,7 @@ namespace VELRALIX.CherryPokePrison
                     if ((!m_bLogoLoading) && (m_iDrawCounter >= c_iLoadFrame))
                     {
                         m_bLogoLoading = true;
-                        this.m_pCScreenManager.AddScreen(new CCompanyLogoScreen());
+                        this.m_pCScreenManager.AddScreen(new CMusicLogoScreen());
                     }
                     base.Update(pGameTime);
                 }

@@ -159,7 +159,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                   this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
                 else if (this.m_pCSelectedTile.Position.X < this.m_vecOriginalPosition.X)
                   this.m_pCSelectedTile.Position = this.m_vecOriginalPosition;
-                else if (!CAudioRenderer.IsMusicPlaying("Slide"))
+                else if (!CAudioRenderer.IsSoundPlaying("Slide"))
                   CAudioRenderer.PlaySoundInstance("Slide", false, 0.2f);
                 this.m_vecMousePosition = this.m_pCSelectedTile.Position;
               }
@@ -174,7 +174,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                   this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
                 else if (this.m_pCSelectedTile.Position.X > this.m_vecOriginalPosition.X)
                   this.m_pCSelectedTile.Position = this.m_vecOriginalPosition;
-                else if (!CAudioRenderer.IsMusicPlaying("Slide"))
+                else if (!CAudioRenderer.IsSoundPlaying("Slide"))
                   CAudioRenderer.PlaySoundInstance("Slide", false, 0.2f);
                 this.m_vecMousePosition = this.m_pCSelectedTile.Position;
               }
@@ -189,7 +189,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
               else if (this.m_pCSelectedTile.Position.Y < this.m_vecOriginalPosition.Y)
                 this.m_pCSelectedTile.Position = this.m_vecOriginalPosition;
-              else if (!CAudioRenderer.IsMusicPlaying("Slide"))
+              else if (!CAudioRenderer.IsSoundPlaying("Slide"))
                 CAudioRenderer.PlaySoundInstance("Slide", false, 0.2f);
               this.m_vecMousePosition = this.m_pCSelectedTile.Position;
             }
@@ -203,7 +203,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
               else if (this.m_pCSelectedTile.Position.Y > this.m_vecOriginalPosition.Y)
                 this.m_pCSelectedTile.Position = this.m_vecOriginalPosition;
-              else if (!CAudioRenderer.IsMusicPlaying("Slide"))
+              else if (!CAudioRenderer.IsSoundPlaying("Slide"))
                 CAudioRenderer.PlaySoundInstance("Slide", false, 0.2f);
               this.m_vecMousePosition = this.m_pCSelectedTile.Position;
             }

@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using VELRALIX.CherryPokePrison.Enumerations;
 using VELRALIX.CherryPokePrison.Models.Containers;
 using VELRALIX.CherryPokePrison.Models.Locator;
-using VELRALIX.Shared.Maths;
 using VELRALIX.CherryPokePrison.GameStateManagement;
 
 

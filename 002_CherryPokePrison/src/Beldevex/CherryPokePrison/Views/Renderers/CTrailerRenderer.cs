@@ -21,7 +21,7 @@ namespace VELRALIX.CherryPokePrison.Views.Renderers
     /// <summary>
     /// This class handles the rendering of the intro trailer. This is totally non-essential to the gameplay.
     /// </summary>
-    public class CTrailerRenderer
+    public class CTrailerRenderer : ITrailerRenderer
     {
         #region Fields
         // Graphics
@@ -68,6 +68,11 @@ namespace VELRALIX.CherryPokePrison.Views.Renderers
 
 
         #region Methods
+        void ITrailerRenderer.Draw(SpriteBatch pSpriteBatch, Color pWhiteColor, ITrailer pITrailer, GameTime pGameTime)
+        {
+            Draw(pSpriteBatch, pWhiteColor, (CStage)pITrailer, pGameTime);
+        }
+
         public void Draw(SpriteBatch pSpriteBatch, Color pWhiteColor, CStage pCStage, GameTime pGameTime)
         {
             this.m_pTrailerTexture = CViewLocator.GetTextureFactory().GetTexture(pCStage.StageType);

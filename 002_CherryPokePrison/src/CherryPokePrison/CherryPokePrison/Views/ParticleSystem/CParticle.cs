@@ -1,10 +1,8 @@
 using Microsoft.Xna.Framework;
-using VELRALIX.SystemInterfaces;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using VELRALIX.Utilities;
 using VELRALIX.CherryPokePrison.GameStateManagement;
-using VELRALIX.CherryPokePrison.Views.Components;
 using VELRALIX.CherryPokePrison.Views.Locator;
 using VELRALIX.CherryPokePrison.Enumerations;
 

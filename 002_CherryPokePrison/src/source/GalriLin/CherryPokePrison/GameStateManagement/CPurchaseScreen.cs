@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Content;
 
 using VELRALIX.CherryPokePrison.Enumerations;
-using VELRALIX.CherryPokePrison.Exceptions;
 using VELRALIX.CherryPokePrison.GameStateManagement;
 using VELRALIX.CherryPokePrison.Managers;
 using VELRALIX.CherryPokePrison.Services;
