@@ -4,6 +4,8 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using VELRALIX.CherryPokePrison.GameStateManagement;
+using VELRALIX.CherryPokePrison.Services;
+using VELRALIX.CherryPokePrison.Views.Locator;
 using Xunit;
 
 namespace VELRALIX.CherryPokePrison.Tests
@@ -42,13 +44,50 @@ namespace VELRALIX.CherryPokePrison.Tests
             Assert.True(pCondition());
         }
 
+        public void Frames(int iCount)
+        {
+            for (int i = 0; i < iCount; i++)
+            {
+                Game.RunOneFrame();
+            }
+        }
+
+        /// <summary>
+        /// Brings the game to the main menu, from wherever the last test left it.
+        /// </summary>
+        public void ToMainMenu()
+        {
+            RunUntil(() => CViewLocator.GetTrailerRenderer() != null && ScreenManager.GetScreens().Any(pCGameScreen => pCGameScreen is CStartScreen));
+            while (!(TopScreen is CStartScreen))
+            {
+                ScreenManager.RemoveScreen(TopScreen);
+            }
+            RunUntil(() => TopScreen.ScreenState == ScreenState.Active);
+            TopScreen.HandleInput(Press(PlayerIndex.One, Buttons.Start));
+            RunUntil(() => TopScreen is CMainMenuScreen && TopScreen.ScreenState == ScreenState.Active);
+        }
+
+        /// <summary>
+        /// The player presses the buttons once on the topmost screen; then the game runs a few frames.
+        /// </summary>
+        public void Send(params Buttons[] aButtons)
+        {
+            foreach (Buttons pButton in aButtons)
+            {
+                TopScreen.HandleInput(Press(CServiceLocator.GetPlayerIndex(), pButton));
+                Frames(3);
+            }
+        }
+
         /// <summary>
         /// The pads with the buttons newly pressed on one player's pad.
         /// </summary>
         public static CInputState Press(PlayerIndex pPlayerIndex, Buttons pButtons)
         {
             CInputState pCInputState = new CInputState();
-            pCInputState.CurrentGamePadStates[(int)pPlayerIndex] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(pButtons), new GamePadDPad());
+            Func<Buttons, ButtonState> State = pButton => (pButtons & pButton) != 0 ? ButtonState.Pressed : ButtonState.Released;
+            pCInputState.CurrentGamePadStates[(int)pPlayerIndex] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(pButtons),
+                new GamePadDPad(State(Buttons.DPadUp), State(Buttons.DPadDown), State(Buttons.DPadLeft), State(Buttons.DPadRight)));
             return pCInputState;
         }
 

@@ -18,9 +18,11 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         [Fact]
-        public void TheGameReachesPressStartAndStartOpensTheMainMenuForThatPlayer()
+        public void TheGameReachesPressStartAndStartOpensTheMainMenuForThatPlayerAndBackReturns()
         {
-            m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CStartScreen && CViewLocator.GetTrailerRenderer() != null);
+            m_pGameFixture.ToMainMenu();
+            m_pGameFixture.Send(Buttons.Back);
+            m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CStartScreen && m_pGameFixture.TopScreen.ScreenState == ScreenState.Active);
 
             m_pGameFixture.TopScreen.HandleInput(GameFixture.Press(PlayerIndex.Two, Buttons.Start));
 

@@ -166,7 +166,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         /// </summary>
         public void ExitToMainMenu()
         {
-            for (int i = m_pCScreenList.Count - 1; i >= 0 && !(m_pCScreenList[i] is CMenuScreen); i--)
+            for (int i = m_pCScreenList.Count - 1; i >= 0 && !(m_pCScreenList[i] is CMainMenuScreen); i--)
             {
                 RemoveScreen(m_pCScreenList[i]);
             }
