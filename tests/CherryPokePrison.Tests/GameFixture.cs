@@ -80,6 +80,28 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         /// <summary>
+        /// The player holds the left stick for some frames on the topmost screen.
+        /// </summary>
+        public void Stick(Vector2 vecLeft, int iFrames)
+        {
+            CInputState pCInputState = new CInputState();
+            pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = new GamePadState(new GamePadThumbSticks(vecLeft, Vector2.Zero), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+            for (int i = 0; i < iFrames; i++)
+            {
+                TopScreen.HandleInput(pCInputState);
+                Game.RunOneFrame();
+            }
+        }
+
+        /// <summary>
+        /// A private field of a screen, read as the player would see it on screen.
+        /// </summary>
+        public static T Field<T>(object pObject, string sName)
+        {
+            return (T)pObject.GetType().GetField(sName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pObject);
+        }
+
+        /// <summary>
         /// The pads with the buttons newly pressed on one player's pad.
         /// </summary>
         public static CInputState Press(PlayerIndex pPlayerIndex, Buttons pButtons)
