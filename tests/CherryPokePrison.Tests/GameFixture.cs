@@ -4,6 +4,9 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using VELRALIX.CherryPokePrison.GameStateManagement;
+using VELRALIX.CherryPokePrison.Models.Containers;
+using VELRALIX.CherryPokePrison.Models.Entities;
+using VELRALIX.CherryPokePrison.Models.Locator;
 using VELRALIX.CherryPokePrison.Services;
 using VELRALIX.CherryPokePrison.Views.Locator;
 using Xunit;
@@ -53,6 +56,20 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         /// <summary>
+        /// Runs the screens, not the whole game, in long steps of game time until the condition holds:
+        /// for the timers of the mini-games.
+        /// </summary>
+        public void Fast(Func<bool> pCondition)
+        {
+            for (int i = 0; i < 20000 && !pCondition(); i++)
+            {
+                ScreenManager.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(100)));
+                System.Threading.Thread.Sleep(i % 10 == 0 ? 1 : 0);
+            }
+            Assert.True(pCondition());
+        }
+
+        /// <summary>
         /// Brings the game to the main menu, from wherever the last test left it.
         /// </summary>
         public void ToMainMenu()
@@ -80,16 +97,68 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         /// <summary>
-        /// The player holds the left stick for some frames on the topmost screen.
+        /// Plays the first act from the main menu, to the map.
         /// </summary>
-        public void Stick(Vector2 vecLeft, int iFrames)
+        public CLevel StartLevel()
+        {
+            ToMainMenu();
+            Send(Buttons.A);
+            RunUntil(() => TopScreen is CTrailerParkScreen && TopScreen.ScreenState == ScreenState.Active);
+            return CModelLocator.GetLevel();
+        }
+
+        public void Travel(Vector2 vecStick, int iLocationOID)
+        {
+            Stick(vecStick, 10);
+            RunUntil(() => CModelLocator.GetLevel().GetPlayer().Location != null && CModelLocator.GetLevel().GetPlayer().Location.OID == iLocationOID);
+        }
+
+        public CTrailerScreen EnterTrailer()
+        {
+            RunUntil(() => !CModelLocator.GetLevel().GetPlayer().IsMovementLocked);
+            Send(Buttons.A);
+            RunUntil(() => TopScreen is CTrailerScreen && TopScreen.ScreenState == ScreenState.Active);
+            RunUntil(() => State((CTrailerScreen)TopScreen) == StageStateEnum.WaitingForMouseInput);
+            return (CTrailerScreen)TopScreen;
+        }
+
+        public static StageStateEnum State(CTrailerScreen pCTrailerScreen)
+        {
+            return Field<StageStateEnum>(pCTrailerScreen, "m_pStageStateEnum");
+        }
+
+        /// <summary>
+        /// Steers a screen's cursor with the stick onto the actor.
+        /// </summary>
+        public void PointAt(CGameScreen pCGameScreen, int iActorOID)
+        {
+            Vector2 vecTarget = CModelLocator.GetLevel().FindActor(iActorOID).Position;
+            for (int i = 0; i < 300; i++)
+            {
+                Vector2 vecMouse = Field<Vector2>(pCGameScreen, "m_vecMousePosition");
+                Vector2 vecDelta = vecTarget - vecMouse;
+                if (vecDelta.Length() < 8)
+                {
+                    break;
+                }
+                Stick(new Vector2(System.Math.Sign((int)vecDelta.X), -System.Math.Sign((int)vecDelta.Y)), 1);
+            }
+            Assert.Same(CModelLocator.GetLevel().FindActor(iActorOID), Field<CStage>(pCGameScreen, "m_pCStage").OnClick(Field<Vector2>(pCGameScreen, "m_vecMousePosition")));
+        }
+
+        /// <summary>
+        /// The player holds the left stick, and the buttons given, for some frames: only the topmost screen
+        /// runs meanwhile, since the game's own frame would read the real pads, where nothing is held.
+        /// </summary>
+        public void Stick(Vector2 vecLeft, int iFrames, Buttons pHeldButtons = 0)
         {
             CInputState pCInputState = new CInputState();
-            pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = new GamePadState(new GamePadThumbSticks(vecLeft, Vector2.Zero), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+            pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = new GamePadState(new GamePadThumbSticks(vecLeft, Vector2.Zero), new GamePadTriggers(), new GamePadButtons(pHeldButtons), new GamePadDPad());
             for (int i = 0; i < iFrames; i++)
             {
                 TopScreen.HandleInput(pCInputState);
-                Game.RunOneFrame();
+                TopScreen.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0)), false, false);
+                pCInputState.LastGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()];
             }
         }
 

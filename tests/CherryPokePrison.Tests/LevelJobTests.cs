@@ -23,49 +23,7 @@ namespace VELRALIX.CherryPokePrison.Tests
         public LevelJobTests(GameFixture pGameFixture)
         {
             m_pGameFixture = pGameFixture;
-            m_pGameFixture.ToMainMenu();
-            m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CTrailerParkScreen && m_pGameFixture.TopScreen.ScreenState == ScreenState.Active);
-            m_pCLevel = CModelLocator.GetLevel();
-        }
-
-        private void Travel(Vector2 vecStick, int iLocationOID)
-        {
-            m_pGameFixture.Stick(vecStick, 10);
-            m_pGameFixture.RunUntil(() => m_pCLevel.GetPlayer().Location != null && m_pCLevel.GetPlayer().Location.OID == iLocationOID);
-        }
-
-        private CTrailerScreen EnterTrailer()
-        {
-            m_pGameFixture.RunUntil(() => !m_pCLevel.GetPlayer().IsMovementLocked);
-            m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CTrailerScreen && m_pGameFixture.TopScreen.ScreenState == ScreenState.Active);
-            m_pGameFixture.RunUntil(() => State((CTrailerScreen)m_pGameFixture.TopScreen) == StageStateEnum.WaitingForMouseInput);
-            return (CTrailerScreen)m_pGameFixture.TopScreen;
-        }
-
-        private StageStateEnum State(CTrailerScreen pCTrailerScreen)
-        {
-            return GameFixture.Field<StageStateEnum>(pCTrailerScreen, "m_pStageStateEnum");
-        }
-
-        /// <summary>
-        /// Steers the cursor with the stick onto the actor.
-        /// </summary>
-        private void PointAt(CTrailerScreen pCTrailerScreen, int iActorOID)
-        {
-            Vector2 vecTarget = m_pCLevel.FindActor(iActorOID).Position;
-            for (int i = 0; i < 300; i++)
-            {
-                Vector2 vecMouse = GameFixture.Field<Vector2>(pCTrailerScreen, "m_vecMousePosition");
-                Vector2 vecDelta = vecTarget - vecMouse;
-                if (vecDelta.Length() < 8)
-                {
-                    break;
-                }
-                m_pGameFixture.Stick(new Vector2(System.Math.Sign((int)vecDelta.X), -System.Math.Sign((int)vecDelta.Y)), 1);
-            }
-            Assert.Same(m_pCLevel.FindActor(iActorOID), GameFixture.Field<CStage>(pCTrailerScreen, "m_pCStage").OnClick(GameFixture.Field<Vector2>(pCTrailerScreen, "m_vecMousePosition")));
+            m_pCLevel = m_pGameFixture.StartLevel();
         }
 
         [Fact]
@@ -78,48 +36,48 @@ namespace VELRALIX.CherryPokePrison.Tests
             m_pGameFixture.RunUntil(() => !pCScriptActions.GetDisplayAct() && !m_pCLevel.GetPlayer().IsMovementLocked);
             Assert.False(m_pCLevel.IsDark);
 
-            Travel(new Vector2(1, 0), 22);
-            Travel(new Vector2(-1, 0), 20);
-            Travel(new Vector2(0, -1), 24);
+            m_pGameFixture.Travel(new Vector2(1, 0), 22);
+            m_pGameFixture.Travel(new Vector2(-1, 0), 20);
+            m_pGameFixture.Travel(new Vector2(0, -1), 24);
             m_pGameFixture.Send(Buttons.A);
             Assert.True(CAudioRenderer.IsSoundPlaying("Clyde.Says.Locked"));
             Assert.IsType<CTrailerParkScreen>(m_pGameFixture.TopScreen);
 
-            Travel(new Vector2(0, 1), 20);
-            CTrailerScreen pCTrailerScreen = EnterTrailer();
+            m_pGameFixture.Travel(new Vector2(0, 1), 20);
+            CTrailerScreen pCTrailerScreen = m_pGameFixture.EnterTrailer();
             Assert.True(m_pCLevel.InTrailer);
         }
 
         [Fact]
         public void AStageTalksWithAPersonThroughLinesAnswersAndCommandsAndBLeavesToTheMap()
         {
-            CTrailerScreen pCTrailerScreen = EnterTrailer();
+            CTrailerScreen pCTrailerScreen = m_pGameFixture.EnterTrailer();
 
-            PointAt(pCTrailerScreen, 1);
+            m_pGameFixture.PointAt(pCTrailerScreen, 1);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForConversationInput);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForConversationInput);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
             Assert.StartsWith("KING: Welcome", pCTrailerScreen.GetActiveConversation().GetCurrentLine().Text);
 
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 2 && State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
+            m_pGameFixture.RunUntil(() => pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 2 && GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 3 && State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
+            m_pGameFixture.RunUntil(() => pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 3 && GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
 
             // The first answer leads to the line whose command unlocks the key's conversation.
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput && pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 4);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput && pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 4);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForMouseInput);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForMouseInput);
             Assert.False(m_pCLevel.GetConversation(10003).IsLocked());
 
             // The key half is picked up: it goes into the items and off the stage.
-            PointAt(pCTrailerScreen, 3);
+            m_pGameFixture.PointAt(pCTrailerScreen, 3);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForMouseInput);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForMouseInput);
             Assert.Contains(m_pCLevel.ItemList, pCItem => pCItem.Actor.OID == 3);
             Assert.False(m_pCLevel.FindActor(3).Visible);
 
@@ -132,7 +90,7 @@ namespace VELRALIX.CherryPokePrison.Tests
         {
             m_pCLevel.ItemList.Add(new CItem { Actor = m_pCLevel.FindActor(4) });
             m_pCLevel.ItemList.Add(new CItem { Actor = m_pCLevel.FindActor(3) });
-            CTrailerScreen pCTrailerScreen = EnterTrailer();
+            CTrailerScreen pCTrailerScreen = m_pGameFixture.EnterTrailer();
 
             m_pGameFixture.Send(Buttons.Y);
             m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CInventoryScreen && m_pGameFixture.TopScreen.ScreenState == ScreenState.Active);
@@ -146,10 +104,10 @@ namespace VELRALIX.CherryPokePrison.Tests
             m_pGameFixture.RunUntil(() => m_pCLevel.ItemList.Count == 1 && m_pCLevel.ItemList[0].Actor.OID == 5);
 
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForUseMouseInput);
-            PointAt(pCTrailerScreen, 1);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForUseMouseInput);
+            m_pGameFixture.PointAt(pCTrailerScreen, 1);
             m_pGameFixture.Send(Buttons.A);
-            m_pGameFixture.RunUntil(() => State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
+            m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
             Assert.Equal(10004, pCTrailerScreen.GetActiveConversation().OID);
             Assert.Empty(m_pCLevel.ItemList);
 

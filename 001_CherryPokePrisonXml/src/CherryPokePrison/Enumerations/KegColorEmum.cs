@@ -1,13 +1,13 @@
 namespace VELRALIX.CherryPokePrison.Enumerations
 {
   /// <summary>
-  /// Colour of a keg target in the beer lifter.
+  /// Colour of a keg target in the beer lifter; the green keg is the gold one.
   /// </summary>
   public enum KegColorEmum
   {
     Green,
     Red,
-    GOLD
+    GOLD = Green
   }
 
 } // end of namespace
