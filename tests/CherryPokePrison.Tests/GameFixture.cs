@@ -147,13 +147,13 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         /// <summary>
-        /// The player holds the left stick, and the buttons given, for some frames: only the topmost screen
+        /// The player holds the left stick, and the buttons and the right trigger given, for some frames: only the topmost screen
         /// runs meanwhile, since the game's own frame would read the real pads, where nothing is held.
         /// </summary>
-        public void Stick(Vector2 vecLeft, int iFrames, Buttons pHeldButtons = 0)
+        public void Stick(Vector2 vecLeft, int iFrames, Buttons pHeldButtons = 0, float fRightTrigger = 0)
         {
             CInputState pCInputState = new CInputState();
-            pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = new GamePadState(new GamePadThumbSticks(vecLeft, Vector2.Zero), new GamePadTriggers(), new GamePadButtons(pHeldButtons), new GamePadDPad());
+            pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = new GamePadState(new GamePadThumbSticks(vecLeft, Vector2.Zero), new GamePadTriggers(0, fRightTrigger), new GamePadButtons(pHeldButtons), new GamePadDPad());
             for (int i = 0; i < iFrames; i++)
             {
                 TopScreen.HandleInput(pCInputState);

@@ -196,5 +196,73 @@ namespace VELRALIX.CherryPokePrison.Tests
             AssertResult(bWin);
             Assert.False(m_pCLevel.FindActor((int)EntitiesEnum.ToiletCellExit).Visible);
         }
+
+        /// <summary>
+        /// Where to aim so that the bullet, which lands after a number of frames, meets the target there.
+        /// </summary>
+        private static Vector2 Lead(CTarget pCTarget)
+        {
+            Vector2 vecMovement = GameFixture.Field<Vector2>(pCTarget, "m_vecMovement");
+            Vector2 vecAim = pCTarget.Position;
+            for (int i = 0; i < 5; i++)
+            {
+                CBullet pCBullet = new CBullet(vecAim);
+                pCBullet.Initialize();
+                int iFrames = 0;
+                while (!pCBullet.IsDead)
+                {
+                    pCBullet.Update(new GameTime());
+                    iFrames++;
+                }
+                vecAim += pCTarget.Position + vecMovement * (iFrames - 1) - pCBullet.Position;
+            }
+            return vecAim;
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheBeerLifterDrinksTheBeersShotAndIsLostWhenItTipsOrWonByItsShoulderAndTrigger(bool bWin)
+        {
+            CBeerLifterScreen pCBeerLifterScreen = Open<CBeerLifterScreen>(new Vector2(-1, 0), 23, 31);
+            Func<BeerLifterStateEnum> pState = () => GameFixture.Field<BeerLifterStateEnum>(pCBeerLifterScreen, "m_pBeerLifterStateEnum");
+            List<CTarget> pCTargetList = GameFixture.Field<List<CTarget>>(pCBeerLifterScreen, "m_pCBeerTargetsList");
+            CMiniGame pCMiniGame = CModelLocator.GetMiniGame();
+            m_pGameFixture.Fast(() => pState() == BeerLifterStateEnum.WaitingForDrinkingBeerInput);
+
+            // Green beers are drunk from the left keg only: the lifter leans until it tips.
+            for (int iShots = 0; iShots < 200 && pState() == BeerLifterStateEnum.WaitingForDrinkingBeerInput; iShots++)
+            {
+                CTarget pCTarget = pCTargetList.Where(pCBeer => !pCBeer.IsDead && pCBeer.KegColorEmum == KegColorEmum.Green
+                    && pCBeer.Position.X > 80 && pCBeer.Position.X < 1200 && pCBeer.Position.Y > 80 && pCBeer.Position.Y < 640).FirstOrDefault();
+                if (pCTarget == null)
+                {
+                    m_pGameFixture.Stick(Vector2.Zero, 10);
+                    continue;
+                }
+                for (int i = 0; i < 200; i++)
+                {
+                    Vector2 vecDelta = Lead(pCTarget) - GameFixture.Field<Vector2>(pCBeerLifterScreen, "m_vecMousePosition");
+                    if (vecDelta.Length() < 3)
+                    {
+                        break;
+                    }
+                    m_pGameFixture.Stick(Vector2.Clamp(new Vector2(vecDelta.X, -vecDelta.Y) / 12, -Vector2.One, Vector2.One), 1);
+                }
+                m_pGameFixture.Stick(Vector2.Zero, 1, Buttons.A);
+                m_pGameFixture.Stick(Vector2.Zero, 22);
+                if (pCTarget.IsDead)
+                {
+                    Assert.True(pCMiniGame.LitersInLeftKeg < 58.7f);
+                    Assert.Equal(58.7f, pCMiniGame.LitersInRightKeg);
+                    if (bWin)
+                    {
+                        m_pGameFixture.Stick(Vector2.Zero, 1, Buttons.LeftShoulder, 1);
+                    }
+                }
+            }
+
+            AssertResult(bWin);
+        }
     }
 }
