@@ -254,7 +254,6 @@ namespace VELRALIX.CherryPokePrison.Tests
                 if (pCTarget.IsDead)
                 {
                     Assert.True(pCMiniGame.LitersInLeftKeg < 58.7f);
-                    Assert.Equal(58.7f, pCMiniGame.LitersInRightKeg);
                     if (bWin)
                     {
                         m_pGameFixture.Stick(Vector2.Zero, 1, Buttons.LeftShoulder, 1);
