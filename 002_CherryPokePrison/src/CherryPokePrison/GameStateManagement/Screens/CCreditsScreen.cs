@@ -15,14 +15,23 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         #region Fields
 
         private static readonly string[] m_aCredits = { "CREDITS", "", "CHERRY POKE PRISON", "A VELRALIX GAME", "", "THANK YOU FOR PLAYING!" };
+        private string[] m_aLines;
         private Texture2D m_pTitleTexture;
 
         #endregion Fields
 
         #region Initialization
 
-        public CCreditsScreen()
+        public CCreditsScreen() : this(m_aCredits)
         {
+        }
+
+        /// <summary>
+        /// A screen of lines of text over the title picture.
+        /// </summary>
+        protected CCreditsScreen(string[] aLines)
+        {
+            m_aLines = aLines;
             TransitionOnTime = TimeSpan.FromSeconds(0.5);
             TransitionOffTime = TimeSpan.FromSeconds(0.5);
         }
@@ -55,7 +64,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
             pSpriteBatch.Draw(m_pTitleTexture, new Rectangle(0, 0, pViewport.Width, pViewport.Height), Color.White * TransitionAlpha);
 
-            foreach (string sLine in m_aCredits)
+            foreach (string sLine in m_aLines)
             {
                 pSpriteBatch.DrawString(pSpriteFont, sLine, vecPosition - new Vector2(pSpriteFont.MeasureString(sLine).X * 0.5f, 0), Color.White * TransitionAlpha);
                 vecPosition.Y += pSpriteFont.LineSpacing * 1.25f;
