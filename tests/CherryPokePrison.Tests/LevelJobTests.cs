@@ -81,6 +81,11 @@ namespace VELRALIX.CherryPokePrison.Tests
             Assert.Contains(m_pCLevel.ItemList, pCItem => pCItem.Actor.OID == 3);
             Assert.False(m_pCLevel.FindActor(3).Visible);
 
+            m_pGameFixture.Send(Buttons.Start);
+            Assert.IsType<CPauseMenu>(m_pGameFixture.TopScreen);
+            m_pGameFixture.Send(Buttons.B);
+            m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen == pCTrailerScreen);
+
             m_pGameFixture.Send(Buttons.B);
             m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CTrailerParkScreen && !m_pCLevel.InTrailer);
         }

@@ -86,6 +86,10 @@ namespace VELRALIX.CherryPokePrison.Tests
             }
             else
             {
+                m_pGameFixture.Send(Buttons.Start);
+                Assert.IsType<CPauseMenu>(m_pGameFixture.TopScreen);
+                m_pGameFixture.Send(Buttons.A);
+                m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen == pCSafeScreen);
                 m_pGameFixture.Send(Buttons.B);
             }
             AssertResult(bWin);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using VELRALIX.CherryPokePrison.Enumerations;
+using VELRALIX.CherryPokePrison.GameStateManagement;
 using VELRALIX.CherryPokePrison.Models.Containers;
 using VELRALIX.CherryPokePrison.Models.Factory;
 using VELRALIX.CherryPokePrison.Models.Locator;
@@ -118,6 +119,14 @@ namespace VELRALIX.CherryPokePrison.Tests
             Run(Script("REMOVE_FROM_ITEM_LIST 4"), 10);
             Assert.Single(m_pCLevel.ItemList, pCItem => pCItem.Actor.OID == 4);
             Assert.Throws<Exception>(() => Run(Script("ADD_TO_ITEM_LIST 99999"), 10));
+        }
+
+        [Fact]
+        public void TheCreditsCommandShowsTheCreditsOverTheMainMenu()
+        {
+            Run(Script("CREDITS"), 10);
+            Assert.IsType<CCreditsScreen>(m_pGameFixture.TopScreen);
+            Assert.IsType<CMainMenuScreen>(m_pGameFixture.ScreenManager.GetScreens()[m_pGameFixture.ScreenManager.GetScreens().Length - 2]);
         }
     }
 }
