@@ -119,5 +119,38 @@ namespace VELRALIX.CherryPokePrison.Tests
             m_pGameFixture.Send(Buttons.A);
             m_pGameFixture.RunUntil(() => m_pCLevel.FindLocationByOID(24).Locked == 0);
         }
+
+        [Fact]
+        public void TheLastActEndsWithTheWardenAndTheCredits()
+        {
+            Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false;
+            try
+            {
+                m_pGameFixture.ToMainMenu();
+                m_pGameFixture.Frames(30);
+                m_pGameFixture.Send(Buttons.DPadRight, Buttons.DPadRight, Buttons.A);
+                m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CTrailerParkScreen && m_pGameFixture.TopScreen.ScreenState == ScreenState.Active);
+                CLevel pCLevel = CModelLocator.GetLevel();
+                m_pGameFixture.RunUntil(() => !pCLevel.GetPlayer().IsMovementLocked);
+                m_pGameFixture.Travel(new Vector2(0, 1), 21);
+                CTrailerScreen pCTrailerScreen = m_pGameFixture.EnterTrailer();
+
+                m_pGameFixture.PointAt(pCTrailerScreen, 11);
+                m_pGameFixture.Send(Buttons.A);
+                m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForConversationInput);
+                m_pGameFixture.Send(Buttons.A);
+                m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput);
+                Assert.Equal(30001, pCTrailerScreen.GetActiveConversation().OID);
+                m_pGameFixture.Send(Buttons.A);
+                m_pGameFixture.RunUntil(() => GameFixture.State(pCTrailerScreen) == StageStateEnum.WaitingForAnswerInput && pCTrailerScreen.GetActiveConversation().GetCurrentLine().OID == 2);
+                m_pGameFixture.Send(Buttons.A);
+                m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CCreditsScreen);
+                Assert.DoesNotContain(m_pGameFixture.ScreenManager.GetScreens(), pCGameScreen => pCGameScreen is CTrailerParkScreen);
+            }
+            finally
+            {
+                Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
+            }
+        }
     }
 }
