@@ -83,6 +83,10 @@ namespace VELRALIX.CherryPokePrison.Tests
                 {
                     Click(pCSafeScreen, iKey);
                 }
+
+                // B while the lights go down on the open safe leaves it open.
+                m_pGameFixture.Fast(() => GameFixture.Field<SafeStateEnum>(pCSafeScreen, "m_pSafeStateEnum") == SafeStateEnum.TurnLightsOff);
+                m_pGameFixture.Send(Buttons.B);
             }
             else
             {
@@ -188,6 +192,8 @@ namespace VELRALIX.CherryPokePrison.Tests
                     Click(pCToiletSafeScreen, iArrow);
                 }
                 Assert.Equal(108, m_pCLevel.FindActor((int)EntitiesEnum.RedDial).Angle);
+                m_pGameFixture.Fast(() => pState() == ToiletSafeStateEnum.TurnLightsOff);
+                m_pGameFixture.Send(Buttons.B);
             }
             else
             {
@@ -265,6 +271,9 @@ namespace VELRALIX.CherryPokePrison.Tests
                 }
             }
 
+            // B on the result's banner leaves the result as it is.
+            m_pGameFixture.Fast(() => pState() == BeerLifterStateEnum.ValidatingCode);
+            m_pGameFixture.Send(Buttons.B);
             AssertResult(bWin);
         }
     }

@@ -162,7 +162,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             // Is a command to exit this screen had?
             else if (pCInputState.IsMenuCancel(pCPlayerIndex))
             {
-                m_pCMiniGame.IsSuccess = false;
+                // The result, once given, stands.
+                if (m_pToiletSafeStateEnum != ToiletSafeStateEnum.TurnLightsOff && m_pToiletSafeStateEnum != ToiletSafeStateEnum.Exiting)
+                {
+                    m_pCMiniGame.IsSuccess = false;
+                }
                 m_pToiletSafeStateEnum = ToiletSafeStateEnum.TurnLightsOff;
             }
             else

@@ -112,7 +112,9 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             }
             else if (pCInputState.IsMenuCancel(pPlayerIndex))
             {
-                m_pCMiniGame.IsSuccess = false;
+                // The result, once given, stands.
+                if (m_pSafeStateEnum != SafeStateEnum.TurnLightsOff && m_pSafeStateEnum != SafeStateEnum.Exiting)
+                    m_pCMiniGame.IsSuccess = false;
                 m_pSafeStateEnum = SafeStateEnum.TurnLightsOff;
             }
             else

@@ -625,7 +625,8 @@ namespace VELRALIX.CherryPokePrison.Views.Audio
         {
             if (m_pCAudioRenderer.m_sbMusicTrackPlaying.ToString() == sSoundName)
             {
-                if (m_pCAudioRenderer.m_pMusicCue.IsPlaying)
+                if ((m_pCAudioRenderer.m_pMusicCue != null && m_pCAudioRenderer.m_pMusicCue.IsPlaying) ||
+                    (m_pCAudioRenderer.m_pMusicInstance != null && m_pCAudioRenderer.m_pMusicInstance.State == SoundState.Playing))
                 {
                     return true;
                 }

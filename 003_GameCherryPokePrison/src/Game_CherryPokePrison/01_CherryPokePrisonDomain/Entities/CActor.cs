@@ -47,6 +47,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
             pCActorClone.m_vecPosition = new Vector2(pCActor.m_vecPosition.X, pCActor.m_vecPosition.Y);
             pCActorClone.m_vecOffset = new Vector2(pCActor.m_vecOffset.X, pCActor.m_vecOffset.Y);
             pCActorClone.Image = pCActor.Image;
+            pCActorClone.InventoryImage = pCActor.InventoryImage;
             pCActorClone.DrawOrder = pCActor.m_iDrawOrder;
             pCActorClone.Angle = pCActor.Angle;
             pCActorClone.IsViewableAsInventory = pCActor.IsViewableAsInventory;

@@ -291,7 +291,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             }
             else if (pCInputState.IsMenuCancel(pPlayerIndex))
             {
-                m_pCMiniGame.IsSuccess = false;
+                // The result, once given, stands.
+                if (m_pBeerLifterStateEnum != BeerLifterStateEnum.ValidatingCode && m_pBeerLifterStateEnum != BeerLifterStateEnum.TurnLightsOff && m_pBeerLifterStateEnum != BeerLifterStateEnum.Exiting)
+                {
+                    m_pCMiniGame.IsSuccess = false;
+                }
 
                 m_pBeerLifterStateEnum = BeerLifterStateEnum.Exiting;
             }
