@@ -25,7 +25,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities {
 
         public static CCircle Create(CCircleXml pCCircleXml) {
             return new CCircle() {
-                m_vecPosition = pCCircleXml.GetPositon(),
+                m_vecPosition = pCCircleXml.GetPosition(),
                 m_iRadius = pCCircleXml.GetRadius(),
             };
         }

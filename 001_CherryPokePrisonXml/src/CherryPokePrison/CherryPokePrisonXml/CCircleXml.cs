@@ -15,7 +15,7 @@ namespace VELRALIX.CherryPokePrison.Xml
     public Vector2 m_vecPosition = new Vector2();
 
 
-    public Vector2 GetPositon()
+    public Vector2 GetPosition()
     {
       return m_vecPosition;
     }

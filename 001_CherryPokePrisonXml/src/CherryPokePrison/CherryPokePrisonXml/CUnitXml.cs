@@ -19,7 +19,7 @@ namespace VELRALIX.CherryPokePrison.Xml
     }
 
     [ContentSerializerAttribute(Optional = true)]
-    public float m_fRotation = new float();
+    public float m_fRotation = 0.0f;
 
     [ContentSerializerIgnore]
     public float Rotation

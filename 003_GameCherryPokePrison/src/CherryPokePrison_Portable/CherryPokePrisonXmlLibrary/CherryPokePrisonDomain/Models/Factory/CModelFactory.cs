@@ -374,7 +374,7 @@ namespace VELRALIX.CherryPokePrison.Models.Factory
 					foreach(CCircleXml pCCircleXml in pCImageXml.CircleXmlList)
 					{	// Circles
 						CCircle pCCircle	= new CCircle();
-						pCCircle.Position	= pCCircleXml.GetPositon();
+						pCCircle.Position	= pCCircleXml.GetPosition();
 						pCCircle.Radius		= pCCircleXml.GetRadius();
 						pCImage.CircleList.Add(pCCircle);
 					}
