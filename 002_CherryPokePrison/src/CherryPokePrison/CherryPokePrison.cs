@@ -25,7 +25,7 @@ namespace VELRALIX.CherryPokePrison
 
         private int m_iDrawCounter;
         private Microsoft.Xna.Framework.GraphicsDeviceManager m_pGraphicsDeviceManager;
-        private bool m_bCrashOccuried;
+        private bool m_bCrashOccurred;
         private bool m_bLogoLoading;
         private GameStateManagement.CScreenManager m_pCScreenManager;
 
@@ -128,7 +128,7 @@ namespace VELRALIX.CherryPokePrison
         public void EnableCrashState(Exception pException)
         {
             this.m_pException = pException;
-            this.m_bCrashOccuried = true;
+            this.m_bCrashOccurred = true;
         }
 
         #endregion
@@ -157,7 +157,7 @@ namespace VELRALIX.CherryPokePrison
             try
             {
                 //When the crashstate is on, don’t run through the update method because there is no need to
-                if (!m_bCrashOccuried)
+                if (!m_bCrashOccurred)
                 {
 
                     //Begin load for logo
@@ -178,7 +178,7 @@ namespace VELRALIX.CherryPokePrison
 
         protected override void Draw(GameTime pGameTime)
         {
-            if (!m_bCrashOccuried)
+            if (!m_bCrashOccurred)
             {
                 try
                 {

@@ -55,7 +55,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             if (m_bPulsate)
             {
                 float pt = (float)(Math.Sin(time * 6.0f) + 1.0f);
-                fPulsate = 1 + pt * 0.05f * m_sSelectionFade;
+                fPulsate = 1 + pt * 0.05f * m_fSelectionFade;
             }
             vecScale.X = fPulsate;
             vecScale.Y = fPulsate * 1.0f;

@@ -13,7 +13,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         /// <summary>
         /// Eases toward one while the entry is selected, toward zero while it is not.
         /// </summary>
-        protected float m_sSelectionFade;
+        protected float m_fSelectionFade;
 
         #endregion Fields
 
@@ -31,7 +31,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             float fFadeSpeed = (float)gameTime.ElapsedGameTime.TotalSeconds * 4;
 
-            m_sSelectionFade = bIsSelected ? Math.Min(m_sSelectionFade + fFadeSpeed, 1) : Math.Max(m_sSelectionFade - fFadeSpeed, 0);
+            m_fSelectionFade = bIsSelected ? Math.Min(m_fSelectionFade + fFadeSpeed, 1) : Math.Max(m_fSelectionFade - fFadeSpeed, 0);
         }
 
         public abstract void Draw(CMenuScreen screen, Vector2 position, bool isSelected, bool isColored, GameTime gameTime);

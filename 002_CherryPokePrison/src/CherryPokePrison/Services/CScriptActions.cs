@@ -127,8 +127,8 @@ namespace VELRALIX.CherryPokePrison.Services
                         {
                             if (values[0] == "OpenSafe")
                             {
-                                CLocation cMysticalLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
-                                cStage = cMysticalLocation.StageList[Int32.Parse(values[2]) - 1];
+                                CLocation cMiniGameLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
+                                cStage = cMiniGameLocation.StageList[Int32.Parse(values[2]) - 1];
                                 CModelLocator.GetMiniGame().Reset();
                                 m_pCScreenManager.AddScreen(new CSafeScreen(cStage, CModelLocator.GetMiniGame()));
                                 pCLevel.IsMiniGameOpen = true;
@@ -136,8 +136,8 @@ namespace VELRALIX.CherryPokePrison.Services
                             }
                             else if (values[0] == "ToasterPuzzle")
                             {
-                                CLocation cMysticalLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
-                                cStage = cMysticalLocation.StageList[Int32.Parse(values[2]) - 1];
+                                CLocation cMiniGameLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
+                                cStage = cMiniGameLocation.StageList[Int32.Parse(values[2]) - 1];
                                 CModelLocator.GetMiniGame().Reset();
                                 m_pCScreenManager.AddScreen(new CToasterPuzzleScreen(cStage, CModelLocator.GetMiniGame()));
                                 pCLevel.IsMiniGameOpen = true;
@@ -145,8 +145,8 @@ namespace VELRALIX.CherryPokePrison.Services
                             }
                             else if (values[0] == "BeerLifter")
                             {
-                                CLocation cMysticalLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
-                                cStage = cMysticalLocation.StageList[Int32.Parse(values[2]) - 1];
+                                CLocation cMiniGameLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
+                                cStage = cMiniGameLocation.StageList[Int32.Parse(values[2]) - 1];
                                 CModelLocator.GetMiniGame().Reset();
                                 m_pCScreenManager.AddScreen(new CBeerLifterScreen(cStage, CModelLocator.GetMiniGame()));
                                 pCLevel.IsMiniGameOpen = true;
@@ -154,8 +154,8 @@ namespace VELRALIX.CherryPokePrison.Services
                             }
                             else if (values[0] == "VendingMachine")
                             {
-                                CLocation cMysticalLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
-                                cStage = cMysticalLocation.StageList[Int32.Parse(values[2]) - 1];
+                                CLocation cMiniGameLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
+                                cStage = cMiniGameLocation.StageList[Int32.Parse(values[2]) - 1];
                                 CModelLocator.GetMiniGame().Reset();
                                 m_pCScreenManager.AddScreen(new CVendingMachineScreen(cStage, CModelLocator.GetMiniGame()));
                                 pCLevel.IsMiniGameOpen = true;
@@ -163,8 +163,8 @@ namespace VELRALIX.CherryPokePrison.Services
                             }
                             else if (values[0] == "ToiletSafe")
                             {
-                                CLocation cMysticalLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
-                                cStage = cMysticalLocation.StageList[Int32.Parse(values[2]) - 1];
+                                CLocation cMiniGameLocation = pCLevel.FindLocationByOID(Int32.Parse(values[1]));
+                                cStage = cMiniGameLocation.StageList[Int32.Parse(values[2]) - 1];
                                 CModelLocator.GetMiniGame().Reset();
                                 m_pCScreenManager.AddScreen(new CToiletSafeScreen(cStage, CModelLocator.GetMiniGame()));
                                 pCLevel.IsMiniGameOpen = true;
@@ -1145,7 +1145,7 @@ namespace VELRALIX.CherryPokePrison.Services
                                 vGoalToVector.X = Int32.Parse(values[1]);
                                 vGoalToVector.Y = Int32.Parse(values[2]);
 
-                                float testAngle = (float)CVectorUtility.CalculateAngleBetween(vOriginalPos + vTempOffset, vGoalToVector);
+                                float angle = CVectorUtility.CalculateAngleBetween(vOriginalPos + vTempOffset, vGoalToVector);
                                 float distance = (float)CVectorUtility.CalculateDistance(vOriginalPos + vTempOffset, vGoalToVector);
 
                                 if (distance <= Int32.Parse(values[3]))
@@ -1156,8 +1156,8 @@ namespace VELRALIX.CherryPokePrison.Services
                                 }
                                 else
                                 {
-                                    vTempOffset.X = vTempOffset.X + ((float)Math.Sin(testAngle) * Int32.Parse(values[3]));
-                                    vTempOffset.Y = vTempOffset.Y - ((float)Math.Cos(testAngle) * Int32.Parse(values[3]));
+                                    vTempOffset.X = vTempOffset.X + ((float)Math.Sin(angle) * Int32.Parse(values[3]));
+                                    vTempOffset.Y = vTempOffset.Y - ((float)Math.Cos(angle) * Int32.Parse(values[3]));
                                     pCActor.Offset = vTempOffset;
                                 }
                             }

@@ -93,7 +93,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             SpriteFont spriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold24SpriteFont);
             //
             Texture2D pTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.CherryPokePrisonTv);
-            Rectangle spriteSheet = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.CherryPokePrisonTv, "xbox - Controller - Button A");
+            Rectangle recButtonA = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.CherryPokePrisonTv, "xbox - Controller - Button A");
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Vector2 vecViewPortSize = new Vector2(viewport.Width, viewport.Height);
@@ -101,12 +101,12 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
             // draw back button
             vecOrigin.Y = vecPosition.Y + m_recAlertSummaryWindow.Height / 2.0f - 20;
-            vecOrigin.X = (vecPosition.X - (spriteSheet.Width + 5 + spriteFont.MeasureString("DONE").X) / 2) - 140;
-            vecRectOrigin = new Vector2(0, spriteSheet.Height);
-            pSpriteBatch.Draw(pTexture, vecOrigin, spriteSheet, textColor, 0.0f, vecRectOrigin, 1.0f, SpriteEffects.None, 0.0f);
+            vecOrigin.X = (vecPosition.X - (recButtonA.Width + 5 + spriteFont.MeasureString("DONE").X) / 2) - 140;
+            vecRectOrigin = new Vector2(0, recButtonA.Height);
+            pSpriteBatch.Draw(pTexture, vecOrigin, recButtonA, textColor, 0.0f, vecRectOrigin, 1.0f, SpriteEffects.None, 0.0f);
 
-            vecOrigin.X = vecOrigin.X + (spriteSheet.Width + 5);
-            vecRectOrigin = new Vector2(0.0f, spriteSheet.Height - (spriteSheet.Height - spriteFont.LineSpacing) / 2.0f);
+            vecOrigin.X = vecOrigin.X + (recButtonA.Width + 5);
+            vecRectOrigin = new Vector2(0.0f, recButtonA.Height - (recButtonA.Height - spriteFont.LineSpacing) / 2.0f);
             pSpriteBatch.DrawString(spriteFont, "DONE", vecOrigin + new Vector2(1.0f, 1.0f), backgroundColor, 0.0f, vecRectOrigin, 1.0f, SpriteEffects.None, 0.0f);
             pSpriteBatch.DrawString(spriteFont, "DONE", vecOrigin, textColor, 0.0f, vecRectOrigin, 1.0f, SpriteEffects.None, 0.0f);
         }

@@ -30,7 +30,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         private ContentManager m_pContentManager;
 
-        private SpriteFont m_pMoireExtraBold24SpriteFont;
+        private SpriteFont m_pMoire24SpriteFont;
 
         private Texture2D m_pGameplayTexture;
 
@@ -150,7 +150,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
             CInputState.SetGamePadDeadZone(GamePadDeadZone.Circular);
 
-            m_pMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
+            m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
 
             m_pGameplayTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.Gameplay);
 
@@ -161,11 +161,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             CImage pCImageBeerBronzeTotal = pCLevel.FindImage(78);
             CImage pCImageBeerSilverTotal = pCLevel.FindImage(79);
             CImage pCImageBeerGoldTotal = pCLevel.FindImage(83);
-            CImage pCImageBeerBronzeQuanity = pCLevel.FindImage(80);
-            CImage pCImageBeerSilverQuanity = pCLevel.FindImage(81);
-            CImage pCImageBeerGoldQuanity = pCLevel.FindImage(84);
+            CImage pCImageBeerBronzeQuantity = pCLevel.FindImage(80);
+            CImage pCImageBeerSilverQuantity = pCLevel.FindImage(81);
+            CImage pCImageBeerGoldQuantity = pCLevel.FindImage(84);
 
-            if (pCImageBeerBronzeTotal != null && pCImageBeerSilverTotal != null && pCImageBeerGoldTotal != null && pCImageBeerBronzeQuanity != null && pCImageBeerSilverQuanity != null && pCImageBeerGoldQuanity != null)
+            if (pCImageBeerBronzeTotal != null && pCImageBeerSilverTotal != null && pCImageBeerGoldTotal != null && pCImageBeerBronzeQuantity != null && pCImageBeerSilverQuantity != null && pCImageBeerGoldQuantity != null)
             {
                 Vector2 vecPosition = new Vector2();
 
@@ -218,7 +218,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     vecPosition.X = CRandonUtility.RandomBetween(0, pViewport.Width);
                     vecPosition.Y = CRandonUtility.RandomBetween(0, pViewport.Height);
 
-                    pCBeerTarget.Initialize(pCImageBeerBronzeQuanity, vecPosition, KegColorEmum.Red, 1);
+                    pCBeerTarget.Initialize(pCImageBeerBronzeQuantity, vecPosition, KegColorEmum.Red, 1);
 
                     m_pCBeerTargetsList.Add(pCBeerTarget);
 
@@ -232,7 +232,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     vecPosition.X = CRandonUtility.RandomBetween(0, pViewport.Width);
                     vecPosition.Y = CRandonUtility.RandomBetween(0, pViewport.Height);
 
-                    pCBeerTarget.Initialize(pCImageBeerSilverQuanity, vecPosition, KegColorEmum.Red, 2);
+                    pCBeerTarget.Initialize(pCImageBeerSilverQuantity, vecPosition, KegColorEmum.Red, 2);
 
                     m_pCBeerTargetsList.Add(pCBeerTarget);
 
@@ -246,7 +246,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     vecPosition.X = CRandonUtility.RandomBetween(0, pViewport.Width);
                     vecPosition.Y = CRandonUtility.RandomBetween(0, pViewport.Height);
 
-                    pCBeerTarget.Initialize(pCImageBeerGoldQuanity, vecPosition, KegColorEmum.Red, 5);
+                    pCBeerTarget.Initialize(pCImageBeerGoldQuantity, vecPosition, KegColorEmum.Red, 5);
 
                     m_pCBeerTargetsList.Add(pCBeerTarget);
 
@@ -625,7 +625,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             SpriteBatch pSpriteBatch = ScreenManager.SpriteBatch;
             Viewport pViewport = ScreenManager.GraphicsDevice.Viewport;
 
-            Color pForegronud = new Color(255, 255, 255) * TransitionAlpha;
+            Color pForeground = new Color(255, 255, 255) * TransitionAlpha;
             Color pLightsOverlayColor = new Color(0, 0, 0) * m_fLightsAlphaOffset;
 
             CLevel pCLevel = CModelLocator.GetLevel();
@@ -634,7 +634,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Vector2 vecStringPos = new Vector2();
             Vector2 vecOrigin = new Vector2();
 
-            CViewLocator.GetTrailerRenderer().Draw(pSpriteBatch, pForegronud, m_pCStage, pGameTime);
+            CViewLocator.GetTrailerRenderer().Draw(pSpriteBatch, pForeground, m_pCStage, pGameTime);
 
             DrawClyde(pGameTime);
             DrawStats(pGameTime);
@@ -645,13 +645,13 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             pSpriteBatch.Draw(m_pGameplayTexture, vecStringPos, m_recButtonB, Color.White);
 
             vecStringPos.X += (m_recButtonB.Width + 5);
-            vecStringPos.Y += (m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+            vecStringPos.Y += (m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
 
             vecOrigin.X = -1;
             vecOrigin.Y = -1;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", vecStringPos, Color.Black, 0, vecOrigin, 1f, SpriteEffects.None, 0);
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", vecStringPos, Color.White);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", vecStringPos, Color.Black, 0, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", vecStringPos, Color.White);
 
             DrawTargets(pGameTime);
 
@@ -671,11 +671,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                 if (pCBullet.Scale > fTargetScale)
                 {
-                    pSpriteBatch.Draw(pTexture, pCBullet.Position, recSource, pForegronud, 0, vecOrigin, pCBullet.Scale, SpriteEffects.None, 0);
+                    pSpriteBatch.Draw(pTexture, pCBullet.Position, recSource, pForeground, 0, vecOrigin, pCBullet.Scale, SpriteEffects.None, 0);
                 }
                 else
                 {
-                    pSpriteBatch.Draw(pTexture, pCBullet.Position, recSource, pForegronud, 0, vecOrigin, fTargetScale, SpriteEffects.None, 0);
+                    pSpriteBatch.Draw(pTexture, pCBullet.Position, recSource, pForeground, 0, vecOrigin, fTargetScale, SpriteEffects.None, 0);
                 }
             }
 
@@ -699,24 +699,24 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     m_sbText.Append("YOU HAVE FAILED TO ACHIEVE GLORIOUS VICTORY!");
                 }
 
-                vecStringPos.X = (pViewport.Width - m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X) * 0.5f;
-                vecStringPos.Y = (pViewport.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+                vecStringPos.X = (pViewport.Width - m_pMoire24SpriteFont.MeasureString(m_sbText).X) * 0.5f;
+                vecStringPos.Y = (pViewport.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
 
                 if (m_bBlink)
                 {
                     vecOrigin.X = -1;
                     vecOrigin.Y = -1;
 
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPos, Color.Black, 0, vecOrigin, 1f, SpriteEffects.None, 0);
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPos, Color.Green * TransitionAlpha);
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPos, Color.Black, 0, vecOrigin, 1f, SpriteEffects.None, 0);
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPos, Color.Green * TransitionAlpha);
                 }
                 else
                 {
                     vecOrigin.X = -1;
                     vecOrigin.Y = -1;
 
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPos, Color.Black, 0, vecOrigin, 1f, SpriteEffects.None, 0);
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPos, Color.White * TransitionAlpha);
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPos, Color.Black, 0, vecOrigin, 1f, SpriteEffects.None, 0);
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPos, Color.White * TransitionAlpha);
                 }
             }
 
@@ -730,10 +730,10 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Vector2 vecLowerBodyPosition = new Vector2();
             Viewport pViewport = ScreenManager.GraphicsDevice.Viewport;
             Texture2D pTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.MiniGame);
-            Texture2D pHelmentTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.Inventory);
+            Texture2D pHelmetTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.Inventory);
 
             Rectangle recSource = new Rectangle();
-            Rectangle recHelmentSource = new Rectangle();
+            Rectangle recHelmetSource = new Rectangle();
             Rectangle recKegHolderLabelSource = new Rectangle();
             Rectangle recKegHoldStrawSource = new Rectangle();
             Rectangle recKegSource = new Rectangle();
@@ -801,15 +801,15 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             // draw the keg
             pSpriteBatch.Draw(pTexture, vecBeerHolderLabelPosition, recKegHolderLabelSource, Color.White * TransitionAlpha, MathHelper.ToRadians(m_fRotation), vecOrigin, 1f, SpriteEffects.None, 0);
 
-            recHelmentSource = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.Inventory, "Beer.Helmet");
+            recHelmetSource = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.Inventory, "Beer.Helmet");
 
-            vecOrigin.X = recHelmentSource.Width * 0.5f;
-            vecOrigin.Y = recHelmentSource.Height * 0.5f;
+            vecOrigin.X = recHelmetSource.Width * 0.5f;
+            vecOrigin.Y = recHelmetSource.Height * 0.5f;
 
-            Vector2 vecHelmentPos = CVectorUtility.CalculateAdjustedPosition(vecUpperBodyPosition, MathHelper.ToRadians(m_fRotation), new Vector2(-6, recSource.Height - 62));
+            Vector2 vecHelmetPos = CVectorUtility.CalculateAdjustedPosition(vecUpperBodyPosition, MathHelper.ToRadians(m_fRotation), new Vector2(-6, recSource.Height - 62));
 
-            // draw the helment on the body
-            pSpriteBatch.Draw(pHelmentTexture, vecHelmentPos, recHelmentSource, Color.White * TransitionAlpha, MathHelper.ToRadians(m_fRotation), vecOrigin, 1f, SpriteEffects.None, 0);
+            // draw the helmet on the body
+            pSpriteBatch.Draw(pHelmetTexture, vecHelmetPos, recHelmetSource, Color.White * TransitionAlpha, MathHelper.ToRadians(m_fRotation), vecOrigin, 1f, SpriteEffects.None, 0);
 
             if (m_pCMiniGame.QueueFromRightKeg > 0)
             {
@@ -921,30 +921,30 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             m_sbText.Length = 0;
             m_sbText.Append("LITRES");
 
-            vecOrigin.X = -1 + m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = -1 + m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = -1;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
-            vecOrigin.X = m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = 0;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
-            vecStringPosition.Y += m_pMoireExtraBold24SpriteFont.LineSpacing;
+            vecStringPosition.Y += m_pMoire24SpriteFont.LineSpacing;
 
             m_sbText.Length = 0;
             m_sbText.Concat(m_pCMiniGame.LitersInLeftKeg, 2);
 
-            vecOrigin.X = -1 + m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = -1 + m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = -1;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
-            vecOrigin.X = m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = 0;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
             vecStringPosition.Y = 72;
             vecStringPosition.X = pViewport.Width * 0.8f;
@@ -952,30 +952,30 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             m_sbText.Length = 0;
             m_sbText.Append("LITRES");
 
-            vecOrigin.X = -1 + m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = -1 + m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = -1;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
-            vecOrigin.X = m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = 0;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
-            vecStringPosition.Y += m_pMoireExtraBold24SpriteFont.LineSpacing;
+            vecStringPosition.Y += m_pMoire24SpriteFont.LineSpacing;
 
             m_sbText.Length = 0;
             m_sbText.Concat(m_pCMiniGame.LitersInRightKeg, 2);
 
-            vecOrigin.X = -1 + m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = -1 + m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = -1;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.Black, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
 
-            vecOrigin.X = m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X * 0.5f;
+            vecOrigin.X = m_pMoire24SpriteFont.MeasureString(m_sbText).X * 0.5f;
             vecOrigin.Y = 0;
 
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbText, vecStringPosition, Color.White, 0f, vecOrigin, 1f, SpriteEffects.None, 0);
         }
 
         private void DrawCircle(Vector2 vecCentrePosition, int iRadius, SpriteBatch pSpriteBatch)

@@ -112,20 +112,20 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void HandleInput( CInputState pCInputState )
         {    
 
-            PlayerIndex iPlayerIndex = CServiceLocator.GetPlayerIndex();
+            PlayerIndex pPlayerIndex = CServiceLocator.GetPlayerIndex();
 
             CLevel pCLevel = CModelLocator.GetLevel();
 
             if( m_pInventoryEnum == InventoryEnum.SelectItem )
             {   
                 
-                if( pCInputState.IsMenuCancel( iPlayerIndex ) )
+                if( pCInputState.IsMenuCancel( pPlayerIndex ) )
                 {    
                     pCLevel.IsInventoryOpen = false;
                     
                     this.OnCancel();            
                 }
-                else if( pCInputState.IsNewButtonPress( Buttons.A, iPlayerIndex ) )
+                else if( pCInputState.IsNewButtonPress( Buttons.A, pPlayerIndex ) )
                 {   
 
                     if( m_pCLevel.ItemList.Count > 0 )
@@ -137,7 +137,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                         this.ExitScreen();
                     }
                 }
-                else if( pCInputState.IsNewButtonPress( Buttons.X, iPlayerIndex ) )
+                else if( pCInputState.IsNewButtonPress( Buttons.X, pPlayerIndex ) )
                 {   
                     if( m_pCLevel.ItemList.Count > 0 )
                     {
@@ -177,7 +177,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                     }
                 }
-                else if( pCInputState.IsNewButtonPress( Buttons.Y, iPlayerIndex ) )
+                else if( pCInputState.IsNewButtonPress( Buttons.Y, pPlayerIndex ) )
                 {   
                     if( m_pCLevel.ItemList.Count > 0 )
                     {
@@ -189,7 +189,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 }
                 else if( m_tsInputDelay >= TimeSpan.FromMilliseconds( 150 ) )
                 {                    
-                    if( pCInputState.CurrentGamePadStates[ (int)iPlayerIndex ].ThumbSticks.Left.X > 0.4f )
+                    if( pCInputState.CurrentGamePadStates[ (int)pPlayerIndex ].ThumbSticks.Left.X > 0.4f )
                     { 
                         if( pCLevel.ItemList != null )
                         {
@@ -203,7 +203,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                         m_tsInputDelay = TimeSpan.Zero;
                     }
-                    else if( pCInputState.CurrentGamePadStates[ (int)iPlayerIndex ].ThumbSticks.Left.X < -0.4f )
+                    else if( pCInputState.CurrentGamePadStates[ (int)pPlayerIndex ].ThumbSticks.Left.X < -0.4f )
                     {   
                         if( pCLevel.ItemList != null )
                         {
@@ -221,7 +221,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             }
             else if( m_pInventoryEnum == InventoryEnum.CombineItems )
             {
-                if( pCInputState.IsMenuCancel( iPlayerIndex) )
+                if( pCInputState.IsMenuCancel( pPlayerIndex) )
                 {   
                     //Turn off combine for all.
                     foreach( CItem pCItem in pCLevel.ItemList )
@@ -231,7 +231,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                     m_pInventoryEnum = InventoryEnum.SelectItem;
                 }
-                else if( pCInputState.IsNewButtonPress( Buttons.X, iPlayerIndex ) )
+                else if( pCInputState.IsNewButtonPress( Buttons.X, pPlayerIndex ) )
                 {   
                     if( ( m_iCombineGroup.HasValue ) && ( !pCLevel.ItemList[ m_iSelectedItem - 1 ].IsCombineSelected ) )
                     {
@@ -251,7 +251,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 }
                 else if( m_tsInputDelay >= TimeSpan.FromMilliseconds( 150 ) )
                 {                    
-                    if( pCInputState.CurrentGamePadStates[ (int)iPlayerIndex ].ThumbSticks.Left.X > 0.4f )
+                    if( pCInputState.CurrentGamePadStates[ (int)pPlayerIndex ].ThumbSticks.Left.X > 0.4f )
                     { 
                         if( pCLevel.ItemList != null )
                         {
@@ -265,7 +265,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                         m_tsInputDelay = TimeSpan.Zero;
                     }
-                    else if( pCInputState.CurrentGamePadStates[ (int)iPlayerIndex ].ThumbSticks.Left.X < -0.4f )
+                    else if( pCInputState.CurrentGamePadStates[ (int)pPlayerIndex ].ThumbSticks.Left.X < -0.4f )
                     {   
                         if( pCLevel.ItemList != null )
                         {
@@ -283,11 +283,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             }      
             else if( m_pInventoryEnum == InventoryEnum.ViewItem )
             {
-                if( pCInputState.IsNewButtonPress( Buttons.A, iPlayerIndex ) )
+                if( pCInputState.IsNewButtonPress( Buttons.A, pPlayerIndex ) )
                 {
                     m_pInventoryEnum = InventoryEnum.SelectItem;
                 }
-                else if( pCInputState.IsNewButtonPress( Buttons.B, iPlayerIndex ) )
+                else if( pCInputState.IsNewButtonPress( Buttons.B, pPlayerIndex ) )
                 {   
                     m_pInventoryEnum = InventoryEnum.SelectItem;
                 }

@@ -24,8 +24,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         private CMenuEntryLabel m_pMusicMenuEntryLabel;
         private SpriteFont m_pCMoireExtraBold18SpriteFont;
         private SpriteFont m_pCMoireExtraBold24SpriteFont;
-        private int m_iActMenuVertialMaximum = 0;
-        private int m_iActMenuVertialPosition = 0;
+        private int m_iActMenuVerticalMaximum = 0;
+        private int m_iActMenuVerticalPosition = 0;
         private int m_iSelectedAct = 1;
         private StringBuilder m_sbText = new StringBuilder(200);
         private CMenuEntryLabel m_pCPurchaseMenuEntryLabel = null;
@@ -80,7 +80,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             this.m_pCMoireExtraBold18SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold24SpriteFont);
             CInputState.SetGamePadDeadZone(GamePadDeadZone.IndependentAxes);
 
-            this.m_iActMenuVertialMaximum = this.m_pCMoireExtraBold18SpriteFont.LineSpacing;
+            this.m_iActMenuVerticalMaximum = this.m_pCMoireExtraBold18SpriteFont.LineSpacing;
             this.m_pViewport = ScreenManager.GraphicsDevice.Viewport;
             this.m_pGuiTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.DragonGame);
             this.m_recFullScreen = new Rectangle(0, 0, this.m_pViewport.Width, this.m_pViewport.Height);
@@ -128,7 +128,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 }
             }
             
-            if ((this.m_iActMenuVertialPosition >= this.m_iActMenuVertialMaximum) && (this.m_iSelectedEntry == 0))
+            if ((this.m_iActMenuVerticalPosition >= this.m_iActMenuVerticalMaximum) && (this.m_iSelectedEntry == 0))
             {
                 // Move to the next act?
                 if (pCInputState.IsMenuRight(lPlayerIndex))
@@ -293,21 +293,21 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     {
                         if (m_iSelectedEntry == 0)
                         {
-                            this.m_iActMenuVertialPosition += 4;
-                            if (this.m_iActMenuVertialPosition > this.m_iActMenuVertialMaximum)
+                            this.m_iActMenuVerticalPosition += 4;
+                            if (this.m_iActMenuVerticalPosition > this.m_iActMenuVerticalMaximum)
                             {
-                                m_iActMenuVertialPosition = this.m_iActMenuVertialMaximum;
+                                m_iActMenuVerticalPosition = this.m_iActMenuVerticalMaximum;
                                 // Can't go in 2 directions, right?
                                 return;
                             }
                         }
                         else
                         {
-                            this.m_iActMenuVertialPosition -= 4;
+                            this.m_iActMenuVerticalPosition -= 4;
 
-                            if (this.m_iActMenuVertialPosition < 0)
+                            if (this.m_iActMenuVerticalPosition < 0)
                             {
-                                m_iActMenuVertialPosition = 0;
+                                m_iActMenuVerticalPosition = 0;
                             }
                         }
                     }
@@ -395,7 +395,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     lOffsetLocation.X = 0;
                     lOffsetLocation.Y = (m_pCMoireExtraBold18SpriteFont.LineSpacing * 0.5f);
 
-                    if (m_iActMenuVertialPosition >= m_iActMenuVertialMaximum)
+                    if (m_iActMenuVerticalPosition >= m_iActMenuVerticalMaximum)
                     {
                         lMoveLocation.X = (viewport.Width - (m_pCMoireExtraBold18SpriteFont.MeasureString("ACT I").X + 20 + m_pCMoireExtraBold18SpriteFont.MeasureString("ACT II").X + 20 + m_pCMoireExtraBold18SpriteFont.MeasureString("ACT III").X + 20)) * 0.5f;
 
@@ -450,7 +450,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     }
 
                     lMoveLocation.Y += (menuEntry.GetHeight(this) * 1.25f) - menuEntry.GetHeight(this);
-                    lMoveLocation.Y += m_iActMenuVertialPosition;
+                    lMoveLocation.Y += m_iActMenuVerticalPosition;
                 }
                 else
                 {

@@ -27,7 +27,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
     PlayerIndex m_pPlayerIndex;
     TimeSpan m_tsDialogDelay = TimeSpan.Zero;
     Texture2D m_pMapTexture;
-    Rectangle m_recLocationMarket = new Rectangle();
+    Rectangle m_recLocationMarker = new Rectangle();
     Rectangle m_recButtonLB = new Rectangle();
     Rectangle m_recButtonRB = new Rectangle();
     CLocation m_pCLocation;
@@ -56,7 +56,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
       m_pMapTexture = ScreenManager.Game.Content.Load<Texture2D>("Textures/Backgrounds/Prison.Map");
       CSpriteSheet pCSpriteSheet = pGame.Content.Load<CSpriteSheet>("Sprite Sheets\\Gui");
       m_pTexture = pCSpriteSheet.Texture;
-      m_recLocationMarket = pCSpriteSheet.SourceRectangle("Hud - Head - Cross");
+      m_recLocationMarker = pCSpriteSheet.SourceRectangle("Hud - Head - Cross");
       m_recButtonLB = pCSpriteSheet.SourceRectangle("Button-LB");
       m_recButtonRB = pCSpriteSheet.SourceRectangle("Button-RB");
 
@@ -189,8 +189,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
       Vector2 vecPosition = new Vector2();
       SpriteBatch pCSpriteBatch = ScreenManager.SpriteBatch;
       CLevel pCLevel = CModelLocator.GetLevel();
-      Color colTmp1 = new Color(255, 255, 255, TransitionAlpha);
-      Color colTmp3;
+      Color colMap = new Color(255, 255, 255, TransitionAlpha);
+      Color colMarker;
       CSpriteSheetFactory pCSpriteSheetFactory = CViewLocator.GetSpriteSheetFactory();
       Texture2D pTextureSpriteSheet = pCSpriteSheetFactory.GetTexture(SpriteSheetEnum.Gui);
 
@@ -199,7 +199,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
       StringBuilder pCStringBuilder = new StringBuilder();
 
-      pCSpriteBatch.Draw(m_pMapTexture, vecScrollPosition, colTmp1);
+      pCSpriteBatch.Draw(m_pMapTexture, vecScrollPosition, colMap);
 
       #region Draw HUD...
 
@@ -223,7 +223,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         if (pCLocation == m_pCLocation)
         {
-          colTmp3 = Color.Red;
+          colMarker = Color.Red;
 
           #region Draw Debug info...
           pCStringBuilder.Length = 0;
@@ -245,10 +245,10 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         }
         else
         {
-          colTmp3 = Color.Green;
+          colMarker = Color.Green;
         }
 
-        pCSpriteBatch.Draw(m_pTexture, vecPosition, m_recLocationMarket, colTmp3, 0, new Vector2(m_recLocationMarket.Width, m_recLocationMarket.Height) * 0.5f, 0.2f, SpriteEffects.None, 0.0f);
+        pCSpriteBatch.Draw(m_pTexture, vecPosition, m_recLocationMarker, colMarker, 0, new Vector2(m_recLocationMarker.Width, m_recLocationMarker.Height) * 0.5f, 0.2f, SpriteEffects.None, 0.0f);
       }
 
       DrawLines(pGameTime, vecScrollPosition);

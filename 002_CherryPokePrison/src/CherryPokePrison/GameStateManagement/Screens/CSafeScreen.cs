@@ -24,7 +24,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         private Rectangle m_recDotSource = new Rectangle();
         private Rectangle m_recHandSource = new Rectangle();
         private Rectangle m_recLightsOverlay = new Rectangle();
-        private SpriteFont m_pMoireExtraBold24SpriteFont;
+        private SpriteFont m_pMoire24SpriteFont;
         private SpriteFont m_pMoireExtraBold36SpriteFont;
         private Texture2D m_pGameplayTexture;
         private TimeSpan m_tsDialogDelay = TimeSpan.Zero;
@@ -58,7 +58,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             CInputState.SetGamePadDeadZone(GamePadDeadZone.Circular);
 
-            m_pMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
+            m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
             m_pMoireExtraBold36SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold36SpriteFont);
 
             m_pGameplayTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.Gui);
@@ -260,11 +260,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             pSpriteBatch.Draw(m_pGameplayTexture, vecUserInterfacePosition, m_recButtonB, Color.White);
 
             vecUserInterfacePosition.X += m_recButtonB.Width + 5;
-            vecUserInterfacePosition.Y += (m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+            vecUserInterfacePosition.Y += (m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
             vecUserInterfaceOrigin.X = -1;
             vecUserInterfaceOrigin.Y = -1;
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", vecUserInterfacePosition, Color.Black, 0, vecUserInterfaceOrigin, 1, SpriteEffects.None, 0);
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", vecUserInterfacePosition, Color.White);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", vecUserInterfacePosition, Color.Black, 0, vecUserInterfaceOrigin, 1, SpriteEffects.None, 0);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", vecUserInterfacePosition, Color.White);
 
             pSpriteBatch.Draw(m_pGameplayTexture, m_vecMousePosition, m_recHandSource, m_pMouseColor * TransitionAlpha);
 

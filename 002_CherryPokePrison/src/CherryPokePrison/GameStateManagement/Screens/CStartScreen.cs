@@ -34,7 +34,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         private StringBuilder m_sbStart = new StringBuilder("PRESS START");
         private Vector2 m_vecOrigin = Vector2.Zero;
         private Vector2 m_vecPosition = Vector2.Zero;
-        private Vector2 m_vecShawdowOffset = new Vector2(1, 1);
+        private Vector2 m_vecShadowOffset = new Vector2(1, 1);
         private float m_fSelectionFade;
         private StartScreenEnum m_pStartScreenEnum = StartScreenEnum.LoadingAudio;
 
@@ -154,8 +154,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 double dTime = pGameTime.TotalGameTime.TotalSeconds;
                 float fPulsate = (float)Math.Sin(dTime * 6) + 1;
 
-                float dFade = (float)pGameTime.ElapsedGameTime.TotalSeconds * 4;
-                m_fSelectionFade = Math.Min(m_fSelectionFade + dFade, 1);
+                float fFade = (float)pGameTime.ElapsedGameTime.TotalSeconds * 4;
+                m_fSelectionFade = Math.Min(m_fSelectionFade + fFade, 1);
                 float fZoom = 1 + fPulsate * 0.05f * m_fSelectionFade;
 
                 m_vecPosition.X = m_pViewport.Width * 0.5f;
@@ -178,7 +178,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                 m_vecPosition.X += m_recBackButton.Width + 5;
                 m_vecPosition.Y = 648 - m_pCMoireExtraBold24SpriteFont.MeasureString("EXIT").Y + 2;
-                pSpriteBatch.DrawString(m_pCMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.Black * TransitionAlpha, 0.0f, -m_vecShawdowOffset, 1.0f, SpriteEffects.None, 0);
+                pSpriteBatch.DrawString(m_pCMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.Black * TransitionAlpha, 0.0f, -m_vecShadowOffset, 1.0f, SpriteEffects.None, 0);
                 pSpriteBatch.DrawString(m_pCMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.White * TransitionAlpha);
             }
             else
@@ -186,7 +186,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 m_vecPosition.X = m_pViewport.Width - (m_pCMoireExtraBold36SpriteFont.MeasureString(c_sLoadingMessage).X + m_pViewport.Width * 0.1f);
                 m_vecPosition.Y = m_pViewport.Height - (m_pCMoireExtraBold36SpriteFont.LineSpacing + m_pViewport.Height * 0.1f);
 
-                pSpriteBatch.DrawString(m_pCMoireExtraBold36SpriteFont, c_sLoadingMessage, m_vecPosition, Color.Black * TransitionAlpha, 0.0f, -m_vecShawdowOffset, 1.0f, SpriteEffects.None, 0);
+                pSpriteBatch.DrawString(m_pCMoireExtraBold36SpriteFont, c_sLoadingMessage, m_vecPosition, Color.Black * TransitionAlpha, 0.0f, -m_vecShadowOffset, 1.0f, SpriteEffects.None, 0);
                 pSpriteBatch.DrawString(m_pCMoireExtraBold36SpriteFont, c_sLoadingMessage, m_vecPosition, Color.White * TransitionAlpha);
             }
         }

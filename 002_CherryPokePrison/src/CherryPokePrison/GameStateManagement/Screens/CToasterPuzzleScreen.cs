@@ -19,7 +19,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
   {
     private const float c_fLightTransitionTime = 500f;
     private ContentManager m_pContentManager;
-    private SpriteFont m_pMoireExtraBold24SpriteFont;
+    private SpriteFont m_pMoire24SpriteFont;
     private Texture2D m_pGameplayTexture;
     private Rectangle m_recButtonB = new Rectangle();
     private float m_fLightsAlphaOffset;
@@ -63,7 +63,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
       if (this.m_pContentManager == null)
         this.m_pContentManager = new ContentManager((IServiceProvider) this.ScreenManager.Game.Services, "Content");
       CInputState.SetGamePadDeadZone(GamePadDeadZone.None);
-      this.m_pMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(this.ScreenManager.Game, GuiFonts.Moire24SpriteFont);
+      this.m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(this.ScreenManager.Game, GuiFonts.Moire24SpriteFont);
       this.m_pLinearBurn = this.m_pContentManager.Load<Effect>("LinearBurn");
       this.m_pGameplayTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.CherryPokePrisonHUD);
       this.m_recButtonB = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.CherryPokePrisonHUD, "xbox - Controller - Button B");
@@ -384,12 +384,12 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
       position1.Y = 720f - ((float)this.m_recButtonB.Height + 72f);
       spriteBatch.Draw(this.m_pGameplayTexture, position1, new Rectangle?(this.m_recButtonB), Color.White);
       position1.X += (float)(this.m_recButtonB.Width + 5);
-      float num = position1.Y + ((float)this.m_recButtonB.Height - (float)this.m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+      float num = position1.Y + ((float)this.m_recButtonB.Height - (float)this.m_pMoire24SpriteFont.LineSpacing) * 0.5f;
       position1.Y = num;
       origin.X = -1f;
       origin.Y = -1f;
-      spriteBatch.DrawString(this.m_pMoireExtraBold24SpriteFont, "EXIT", position1, Color.Black, 0.0f, origin, 1f, SpriteEffects.None, 0.0f);
-      spriteBatch.DrawString(this.m_pMoireExtraBold24SpriteFont, "EXIT", position1, Color.White);
+      spriteBatch.DrawString(this.m_pMoire24SpriteFont, "EXIT", position1, Color.Black, 0.0f, origin, 1f, SpriteEffects.None, 0.0f);
+      spriteBatch.DrawString(this.m_pMoire24SpriteFont, "EXIT", position1, Color.White);
       spriteBatch.Draw(this.m_pGameplayTexture, this.m_vecMousePosition, new Rectangle?(this.m_recHandSource), this.m_pMouseColor * this.TransitionAlpha, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0.0f);
       spriteBatch.Draw(this.m_pGameplayTexture, new Rectangle(0, 0, 1280, 720), new Rectangle?(this.m_recLightsOverlay), color3, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
     }

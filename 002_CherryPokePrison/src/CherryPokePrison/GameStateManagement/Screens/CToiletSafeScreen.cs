@@ -22,7 +22,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         private const float c_fLightTransitionTime = 500;
         private const int c_iMaximumLedButtons = 5;
 
-        private SpriteFont m_pMoireExtraBold24SpriteFont;
+        private SpriteFont m_pMoire24SpriteFont;
         private SpriteFont m_pMoireExtraBold36SpriteFont;
         private Texture2D m_pGameplayTexture;
 
@@ -77,7 +77,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             CInputState.SetGamePadDeadZone(GamePadDeadZone.None);
 
-            m_pMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
+            m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
             m_pMoireExtraBold36SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold36SpriteFont);
 
             Game game = ScreenManager.Game;
@@ -343,10 +343,10 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Vector2 position = new Vector2(128, 720 - (m_recButtonB.Height + 72));
             spriteBatch.Draw(m_pGameplayTexture, position, m_recButtonB, Color.White);
             position.X += m_recButtonB.Width + 5;
-            position.Y += (m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+            position.Y += (m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
             Vector2 vecOrigin = new Vector2(-1, -1);
-            spriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", position, Color.Black, 0.0f, vecOrigin, 1.0f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", position, Color.White);
+            spriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", position, Color.Black, 0.0f, vecOrigin, 1.0f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", position, Color.White);
 
             // Draw the cursor
             spriteBatch.Draw(m_pGameplayTexture, m_vecMousePosition, m_recHandSource, m_pMouseColor * TransitionAlpha);

@@ -49,7 +49,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 		// Used to communicate the acts and execute script commands.
 		private CScriptActions m_pCScriptActions = null;
 		// Controls the fonts.
-		private Microsoft.Xna.Framework.Graphics.SpriteFont m_pMoireExtraBold24SpriteFont = null;
+		private Microsoft.Xna.Framework.Graphics.SpriteFont m_pMoire24SpriteFont = null;
 		private Microsoft.Xna.Framework.Graphics.SpriteFont m_pMoireExtraBold36SpriteFont = null;
 		private Microsoft.Xna.Framework.PlayerIndex m_pPlayerIndex;
 		private Microsoft.Xna.Framework.Graphics.Texture2D m_pGuiTexture = null;
@@ -60,7 +60,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 		private Microsoft.Xna.Framework.Rectangle[] m_recAvatarSource = new Microsoft.Xna.Framework.Rectangle[9];
 		private Microsoft.Xna.Framework.Rectangle[] m_recSheepSource = new Microsoft.Xna.Framework.Rectangle[9];
 		private Microsoft.Xna.Framework.Rectangle m_recLightsOverlay = new Rectangle();
-		private Microsoft.Xna.Framework.Rectangle m_recLocationMarket = new Rectangle();
+		private Microsoft.Xna.Framework.Rectangle m_recLocationMarker = new Rectangle();
 		private Microsoft.Xna.Framework.Rectangle m_recScreenTarget = new Rectangle();
 		private System.TimeSpan m_tsBlinkTimerDelay = System.TimeSpan.Zero;
 		private System.TimeSpan m_tsInitialDisplayDelay = System.TimeSpan.Zero;
@@ -133,7 +133,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 			m_vecDebugPosition.Y = m_pViewport.Height * 0.1f;
 			CInputState.SetGamePadDeadZone(GamePadDeadZone.None);
 			// Utilize the font factory to load the fonts.
-			m_pMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
+			m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
 			m_pMoireExtraBold36SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold36SpriteFont);
 			m_pGuiTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.SPRITE_SHEET_GUI);
 			m_recLightsOverlay = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.SPRITE_SHEET_GUI, "Square");
@@ -154,7 +154,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 			m_recSheepSource[6] = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.SPRITE_SHEET_GUI, "Avatar-BigSheepRight06");
 			m_recSheepSource[7] = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.SPRITE_SHEET_GUI, "Avatar-BigSheepRight07");
 			m_recSheepSource[8] = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.SPRITE_SHEET_GUI, "Avatar-BigSheepRight08");
-			m_recLocationMarket = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.SPRITE_SHEET_GUI, "Hud - Head - Cross");
+			m_recLocationMarker = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.SPRITE_SHEET_GUI, "Hud - Head - Cross");
 			// Fill in the storyboard level one store information.
 			CModelFactory.GetInstance().UnregisterLevel();
 			CModelFactory.GetInstance().LoadLevel(this.ScreenManager.Game, "CPP-Editor-Save");
@@ -244,29 +244,29 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
             CPlayer pCPlayer = pCLevel.GetPlayer();
 			if (m_tsInputDelay >= TimeSpan.FromMilliseconds(HUNDRED_MILLISECONDS)) { 
 				// Get our angles.
-				float q = MathHelper.ToRadians(90);
-				float z = 0.0f;
+				float fQuadrantOne = MathHelper.ToRadians(90);
+				float fTargetAngle = 0.0f;
 				if (pCInputState.CurrentGamePadStates[(int)pPlayerIndex].ThumbSticks.Left.Y < -STICK_DEADZONE) { // Look down the list, down default.
 					if (pCPlayer.GetDirection() == DirectionType.RIGHT) {					
-						z = MathHelper.ToRadians(180);
+						fTargetAngle = MathHelper.ToRadians(180);
 						bUpdateDirection = true;
 					}
 				}
 				if (pCInputState.CurrentGamePadStates[(int)pPlayerIndex].ThumbSticks.Left.Y > STICK_DEADZONE) { // Look up the list, up default.
 					if (pCPlayer.GetDirection() == DirectionType.LEFT) {					
-						z = MathHelper.ToRadians(0);
+						fTargetAngle = MathHelper.ToRadians(0);
 						bUpdateDirection = true;
 					}
 				} else
 				if (pCInputState.CurrentGamePadStates[(int)pPlayerIndex].ThumbSticks.Left.X > STICK_DEADZONE) { // Look down the list, down default.
 					if (pCPlayer.GetDirection() == DirectionType.FORWARD) {							
-						z = MathHelper.ToRadians(90);
+						fTargetAngle = MathHelper.ToRadians(90);
 						bUpdateDirection = true;
 					}
 				} else
 				if (pCInputState.CurrentGamePadStates[(int)pPlayerIndex].ThumbSticks.Left.X < -STICK_DEADZONE) { // Look up the list, up default.
 					if (pCPlayer.GetDirection() == DirectionType.BACKWARD) {
-						z = MathHelper.ToRadians(270);
+						fTargetAngle = MathHelper.ToRadians(270);
 						bUpdateDirection = true;
 					}
 				}
@@ -485,7 +485,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 				// Set the drawing location of teh marker.
 				m_vecPosition.X = vecScrollPosition.X + m_pTrailerParkTexture.Width * HALF + pCLocation.Position.X;
 				m_vecPosition.Y = pCLocation.Position.Y;
-				pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recLocationMarket, Color.White * TransitionAlpha, 0.0f, new Vector2(m_recLocationMarket.Width, m_recLocationMarket.Height) * HALF, ARROW_SCALE, SpriteEffects.None, 0.0f);
+				pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recLocationMarker, Color.White * TransitionAlpha, 0.0f, new Vector2(m_recLocationMarker.Width, m_recLocationMarker.Height) * HALF, ARROW_SCALE, SpriteEffects.None, 0.0f);
 			}
 			
 		}

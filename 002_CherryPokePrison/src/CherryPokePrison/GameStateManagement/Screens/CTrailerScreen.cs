@@ -38,7 +38,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         // Private Variables
         //--------------------      
         private ContentManager m_pContentManager;
-        private SpriteFont m_pMoireExtraBold24SpriteFont;
+        private SpriteFont m_pMoire24SpriteFont;
         private SpriteFont m_pMoireExtraBold36SpriteFont;
         private PlayerIndex m_pPlayerIndex;
         private GraphicsDevice m_pGraphicsDevice;
@@ -142,7 +142,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
             CInputState.SetGamePadDeadZone(GamePadDeadZone.None);
 
-            m_pMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(
+            m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(
                 ScreenManager.Game, VELRALIX.CherryPokePrison.Views.Factory.GuiFonts.Moire24SpriteFont);
 
             m_pMoireExtraBold36SpriteFont = CFontFactory.GetInstance().GetGuiFont(
@@ -654,7 +654,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                                     {
                                         m_sbParsedLine.Length = 0;
                                         m_sbParsedLine.Append(
-                                            CFormatText.AddLineBreaks(m_pMoireExtraBold24SpriteFont,
+                                            CFormatText.AddLineBreaks(m_pMoire24SpriteFont,
                                                 m_pCConversation.GetCurrentLine().Text, (int)930));
 
                                         m_pStageStateEnum = StageStateEnum.DisplayingLine;
@@ -999,12 +999,12 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     m_vecPosition.Y = 720 - (m_recButtonB.Height + 72);
                     pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recButtonB, Color.White);
                     m_vecPosition.X += m_recButtonB.Width + 5;
-                    m_vecPosition.Y += (m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+                    m_vecPosition.Y += (m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
                     m_vecOrigin.X = -1.0f;
                     m_vecOrigin.Y = -1.0f;
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.Black,
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", m_vecPosition, Color.Black,
                                             0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.White);
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", m_vecPosition, Color.White);
                 }
             }
             else if (m_pStageStateEnum == StageStateEnum.WaitingForUseMouseInput)
@@ -1029,12 +1029,12 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 m_vecPosition.Y = 720 - (m_recButtonB.Height + 72);
                 pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recButtonB, Color.White);
                 m_vecPosition.X += m_recButtonB.Width + 5;
-                m_vecPosition.Y += (m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+                m_vecPosition.Y += (m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
                 m_vecOrigin.X = -1.0f;
                 m_vecOrigin.Y = -1.0f;
-                pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "CANCEL", m_vecPosition, Color.Black,
+                pSpriteBatch.DrawString(m_pMoire24SpriteFont, "CANCEL", m_vecPosition, Color.Black,
                                         0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "CANCEL", m_vecPosition, Color.White);
+                pSpriteBatch.DrawString(m_pMoire24SpriteFont, "CANCEL", m_vecPosition, Color.White);
             }
             #endregion
         }
@@ -1058,36 +1058,36 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 pSpriteBatch.Draw(m_pGuiTexture, m_vecOverlayPosition, m_recAnswerOverlay, Color.White * TransitionAlpha);
                 m_vecPosition.X = m_vecOverlayPosition.X + 20;
                 m_vecPosition.Y = m_vecOverlayPosition.Y + 10;
-                pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "Ask about:", m_vecPosition, Color.White * TransitionAlpha);
-                m_vecPosition.Y += m_pMoireExtraBold24SpriteFont.LineSpacing * 1.33f;
+                pSpriteBatch.DrawString(m_pMoire24SpriteFont, "Ask about:", m_vecPosition, Color.White * TransitionAlpha);
+                m_vecPosition.Y += m_pMoire24SpriteFont.LineSpacing * 1.33f;
 
                 m_vecOffset.X = m_recFilledRadioButton.Width * 0.5f + 20;
                 m_vecOffset.Y = 0;
                 if (m_pCConversationList != null && m_pCConversationList.Count > 0)
                 {
-                    CConversation pCAnswer = 
+                    CConversation pCSelectedConversation = 
                         m_pCConversationList[m_iSelectedConversation - 1];
                     foreach (CConversation pCConversation in m_pCConversationList)
                     {
                         m_vecOrigin.X = 0;
                         m_vecOrigin.Y = -3.0f;
-                        if (pCAnswer == pCConversation)
+                        if (pCSelectedConversation == pCConversation)
                         {
                             pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recFilledRadioButton, Color.White * TransitionAlpha,
                                               0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, pCConversation.Text, m_vecPosition + m_vecOffset,
+                            pSpriteBatch.DrawString(m_pMoire24SpriteFont, pCConversation.Text, m_vecPosition + m_vecOffset,
                                                     Color.White * TransitionAlpha, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
                         }
                         else
                         {
                             pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recEmptyRadioButton, Color.White * TransitionAlpha,
                                               0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, pCConversation.Text, m_vecPosition + m_vecOffset,
+                            pSpriteBatch.DrawString(m_pMoire24SpriteFont, pCConversation.Text, m_vecPosition + m_vecOffset,
                                                             Color.White * TransitionAlpha * 0.5f, 0.0f, Vector2.Zero,
                                                             1.0f, SpriteEffects.None, 0.0f);
                         }
 
-                        m_vecPosition.Y += m_pMoireExtraBold24SpriteFont.LineSpacing * 1.0f;
+                        m_vecPosition.Y += m_pMoire24SpriteFont.LineSpacing * 1.0f;
                     }
                 }
 
@@ -1096,16 +1096,16 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                     m_sbText.Length = 0;
                     m_sbText.Append("EXIT");
                     m_vecPosition.X = m_vecOverlayPosition.X + m_recAnswerOverlay.Width - (20 +
-                        m_pMoireExtraBold24SpriteFont.MeasureString(m_sbText).X + m_recButtonB.Width + 5);
+                        m_pMoire24SpriteFont.MeasureString(m_sbText).X + m_recButtonB.Width + 5);
                     m_vecPosition.Y = m_vecOverlayPosition.Y + m_recAnswerOverlay.Height - (10 + m_recButtonB.Height);
                     pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recButtonB, Color.White);
                     m_vecPosition.X += m_recButtonB.Width + 5;
-                    m_vecPosition.Y += (m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f;
+                    m_vecPosition.Y += (m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f;
                     m_vecOrigin.X = -1.0f;
                     m_vecOrigin.Y = -1.0f;
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.Black,
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", m_vecPosition, Color.Black,
                                             0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                    pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", m_vecPosition, Color.White);
+                    pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", m_vecPosition, Color.White);
                 }
             }
         }
@@ -1130,8 +1130,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recAnswerOverlay, Color.White * TransitionAlpha);
                 m_vecPosition.X += 20;
                 m_vecPosition.Y += 10;
-                pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, m_sbParsedLine, m_vecPosition, Color.White * TransitionAlpha);
-                m_vecPosition.Y += m_pMoireExtraBold24SpriteFont.LineSpacing * 1.33f;
+                pSpriteBatch.DrawString(m_pMoire24SpriteFont, m_sbParsedLine, m_vecPosition, Color.White * TransitionAlpha);
+                m_vecPosition.Y += m_pMoire24SpriteFont.LineSpacing * 1.33f;
 
                 m_vecOffset.X = m_recFilledRadioButton.Width * 0.5f + 20;
                 m_vecOffset.Y = 0;
@@ -1147,19 +1147,19 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                         {
                             pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recFilledRadioButton, Color.White * TransitionAlpha,
                                               0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, pCAnswerNext.Text, m_vecPosition + m_vecOffset,
+                            pSpriteBatch.DrawString(m_pMoire24SpriteFont, pCAnswerNext.Text, m_vecPosition + m_vecOffset,
                                                     Color.White * TransitionAlpha, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
                         }
                         else
                         {
                             pSpriteBatch.Draw(m_pGuiTexture, m_vecPosition, m_recEmptyRadioButton, Color.White * TransitionAlpha,
                                               0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
-                            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, pCAnswerNext.Text, m_vecPosition + m_vecOffset,
+                            pSpriteBatch.DrawString(m_pMoire24SpriteFont, pCAnswerNext.Text, m_vecPosition + m_vecOffset,
                                                     Color.White * TransitionAlpha * 0.5f, 0.0f, Vector2.Zero,
                                                     1.0f, SpriteEffects.None, 0.0f);
                         }
 
-                        m_vecPosition.Y += m_pMoireExtraBold24SpriteFont.LineSpacing * 1.0f;
+                        m_vecPosition.Y += m_pMoire24SpriteFont.LineSpacing * 1.0f;
                     }
                 }
             }

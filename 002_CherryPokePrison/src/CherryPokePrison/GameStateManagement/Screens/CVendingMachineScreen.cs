@@ -27,7 +27,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         #region Fields
 
-        SpriteFont m_pMoireExtraBold24SpriteFont;
+        SpriteFont m_pMoire24SpriteFont;
         SpriteFont m_pMoireExtraBold36SpriteFont;
         Texture2D m_pGameplayTexture;
 
@@ -42,7 +42,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         Rectangle m_recHandSource = new Rectangle();
         Rectangle m_recLightsOverlay = new Rectangle();
 
-        TimeSpan m_tsButtonPresssDelay = TimeSpan.Zero;
+        TimeSpan m_tsButtonPressDelay = TimeSpan.Zero;
         TimeSpan m_tsDialogDelay = TimeSpan.Zero;
         TimeSpan m_tsWaitForTimerDelay = TimeSpan.Zero;
         TimeSpan m_tsValidatingTimerDelay = TimeSpan.Zero;
@@ -86,7 +86,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             CInputState.SetGamePadDeadZone(GamePadDeadZone.Circular);
 
-            this.m_pMoireExtraBold24SpriteFont = Views.Factory.CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
+            this.m_pMoire24SpriteFont = Views.Factory.CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.Moire24SpriteFont);
             this.m_pMoireExtraBold36SpriteFont = Views.Factory.CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold36SpriteFont);
 
             this.m_pGameplayTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.Gameplay);
@@ -220,10 +220,10 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                         break;
                     case VendingStateEnum.ChooseFlashSequenceInitialize:
 
-                        this.m_tsButtonPresssDelay += pGameTime.ElapsedGameTime;
-                        if (this.m_tsButtonPresssDelay > TimeSpan.FromSeconds(2.0f))
+                        this.m_tsButtonPressDelay += pGameTime.ElapsedGameTime;
+                        if (this.m_tsButtonPressDelay > TimeSpan.FromSeconds(2.0f))
                         {
-                            m_tsButtonPresssDelay = TimeSpan.Zero;
+                            m_tsButtonPressDelay = TimeSpan.Zero;
                             m_pVendingStateEnum = VendingStateEnum.ChooseFlashSequenceProcess;
                         }
                         break;
@@ -237,20 +237,20 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                         }
 
                         m_iSequence = 1;
-                        this.m_tsButtonPresssDelay = TimeSpan.Zero;
+                        this.m_tsButtonPressDelay = TimeSpan.Zero;
                         m_pVendingStateEnum = VendingStateEnum.FlashButtonSequenceInitialize;
                         break;
                     case VendingStateEnum.FlashButtonSequenceInitialize:
 
-                        m_tsButtonPresssDelay = TimeSpan.Zero;
+                        m_tsButtonPressDelay = TimeSpan.Zero;
                         CAudioRenderer.PlaySound("Keypad.Tone");
                         pCLevel.FindActor(this.m_iButtonPressList[m_iSequence - 1]).Visible = true;
                         this.m_pVendingStateEnum = VendingStateEnum.FlashButtonSequenceProcess;
                         break;
                     case VendingStateEnum.FlashButtonSequenceProcess:
-                        m_tsButtonPresssDelay += pGameTime.ElapsedGameTime;
+                        m_tsButtonPressDelay += pGameTime.ElapsedGameTime;
 
-                        if (this.m_tsButtonPresssDelay > TimeSpan.FromSeconds(1.0f))
+                        if (this.m_tsButtonPressDelay > TimeSpan.FromSeconds(1.0f))
                         {
                             pCLevel.FindActor(this.m_iButtonPressList[m_iSequence - 1]).Visible = false;
                             m_iSequence++;
@@ -288,16 +288,16 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                             CAudioRenderer.PlaySound("Alarm.Code.Rejected");
                         }
                         pCLevel.FindActor(this.m_iButtonPress).Visible = true;
-                        this.m_tsButtonPresssDelay = TimeSpan.Zero;
+                        this.m_tsButtonPressDelay = TimeSpan.Zero;
                         this.m_pVendingStateEnum = VendingStateEnum.DisplayButtonPressProcess;
                         break;
                     case VendingStateEnum.DisplayButtonPressProcess:
 
-                        this.m_tsButtonPresssDelay += pGameTime.ElapsedGameTime;
-                        if (this.m_tsButtonPresssDelay > TimeSpan.FromSeconds(1.0f))
+                        this.m_tsButtonPressDelay += pGameTime.ElapsedGameTime;
+                        if (this.m_tsButtonPressDelay > TimeSpan.FromSeconds(1.0f))
                         {
                             pCLevel.FindActor(this.m_iButtonPress).Visible = false;
-                            this.m_tsButtonPresssDelay = TimeSpan.Zero;
+                            this.m_tsButtonPressDelay = TimeSpan.Zero;
                             this.m_pVendingStateEnum = VendingStateEnum.ValidatingButtonPress;
                         }
                         break;
@@ -418,11 +418,11 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             pSpriteBatch.Draw(this.m_pGameplayTexture, v2Position, m_recButtonB, Color.White);
 
             v2Position.X += m_recButtonB.Width + 5;
-            v2Position.Y += ((m_recButtonB.Height - m_pMoireExtraBold24SpriteFont.LineSpacing) * 0.5f);
+            v2Position.Y += ((m_recButtonB.Height - m_pMoire24SpriteFont.LineSpacing) * 0.5f);
 
             origin = new Vector2(-1.0f, -1.0f);
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", v2Position, Color.Black, 0.0f, origin, 1.0f, SpriteEffects.None, 0.0f);
-            pSpriteBatch.DrawString(m_pMoireExtraBold24SpriteFont, "EXIT", v2Position, Color.White);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", v2Position, Color.Black, 0.0f, origin, 1.0f, SpriteEffects.None, 0.0f);
+            pSpriteBatch.DrawString(m_pMoire24SpriteFont, "EXIT", v2Position, Color.White);
 
             pSpriteBatch.Draw(this.m_pGameplayTexture, m_vecMousePosition, m_recHandSource, this.m_pMouseColor * base.TransitionAlpha, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
             pSpriteBatch.Draw(this.m_pGameplayTexture, new Rectangle(0, 0, 1280, 720), m_recLightsOverlay, pColorLightOverlay, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);

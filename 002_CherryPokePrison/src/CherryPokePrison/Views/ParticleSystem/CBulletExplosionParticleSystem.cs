@@ -6,8 +6,8 @@ namespace VELRALIX.CherryPokePrison.Views.ParticleSystem
 
     public class CBulletExplosionParticleSystem : CParticleSystem
     {
-        public CBulletExplosionParticleSystem(CScreenManager pCSreenManager, int howManyEffects)
-            : base(pCSreenManager, howManyEffects)
+        public CBulletExplosionParticleSystem(CScreenManager pCScreenManager, int howManyEffects)
+            : base(pCScreenManager, howManyEffects)
         {
         }
 

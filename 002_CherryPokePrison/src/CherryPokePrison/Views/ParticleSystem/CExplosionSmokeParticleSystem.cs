@@ -9,7 +9,7 @@ namespace VELRALIX.CherryPokePrison.Views.ParticleSystem
     /// </summary>
     public class CExplosionSmokeParticleSystem : CParticleSystem
     {
-        public CExplosionSmokeParticleSystem( CScreenManager pCSreenManager, int howManyEffects ) : base( pCSreenManager, howManyEffects )
+        public CExplosionSmokeParticleSystem( CScreenManager pCScreenManager, int howManyEffects ) : base( pCScreenManager, howManyEffects )
         {   
 
         }

@@ -5,8 +5,8 @@ using VELRALIX.CherryPokePrison.GameStateManagement;
 
 namespace VELRALIX.CherryPokePrison.Views.ParticleSystem {
     public class CHandExplosionParticleSystem : CParticleSystem {
-        public CHandExplosionParticleSystem (CScreenManager pCSreenManager, int howManyEffects) : 
-            base(pCSreenManager, howManyEffects) {
+        public CHandExplosionParticleSystem (CScreenManager pCScreenManager, int howManyEffects) : 
+            base(pCScreenManager, howManyEffects) {
 
         }
         protected override void InitializeConstants()

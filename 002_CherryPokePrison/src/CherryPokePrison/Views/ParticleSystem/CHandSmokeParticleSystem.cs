@@ -10,7 +10,7 @@ namespace VELRALIX.CherryPokePrison.Views.ParticleSystem
     public class CHandSmokeParticleSystem : CParticleSystem
     {
         //------------------------------------------------------------------------------
-        public CHandSmokeParticleSystem(CScreenManager pCSreenManager, int howManyEffects) : base(pCSreenManager, howManyEffects)
+        public CHandSmokeParticleSystem(CScreenManager pCScreenManager, int howManyEffects) : base(pCScreenManager, howManyEffects)
         {
         }
 

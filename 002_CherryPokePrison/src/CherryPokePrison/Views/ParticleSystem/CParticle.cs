@@ -94,8 +94,8 @@ namespace VELRALIX.CherryPokePrison.Views.ParticleSystem
     public class CBulletSmokeParticleSystem : CParticleSystem
     {
 
-        public CBulletSmokeParticleSystem(CScreenManager pCSreenManager, int howManyEffects)
-            : base(pCSreenManager, howManyEffects)
+        public CBulletSmokeParticleSystem(CScreenManager pCScreenManager, int howManyEffects)
+            : base(pCScreenManager, howManyEffects)
         {
         }
 
@@ -134,8 +134,8 @@ namespace VELRALIX.CherryPokePrison.Views.ParticleSystem
     public class CExplosionParticleSystem : CParticleSystem
     {
 
-        public CExplosionParticleSystem(CScreenManager pCSreenManager, int howManyEffects)
-            : base(pCSreenManager, howManyEffects)
+        public CExplosionParticleSystem(CScreenManager pCScreenManager, int howManyEffects)
+            : base(pCScreenManager, howManyEffects)
         {
         }
 

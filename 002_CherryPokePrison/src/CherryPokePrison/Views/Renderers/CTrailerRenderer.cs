@@ -34,7 +34,7 @@ namespace VELRALIX.CherryPokePrison.Views.Renderers
         private Rectangle m_recDotSource;
         private Vector2 m_vecOrigin = new Vector2();
         private Vector2 vecPosition = new Vector2();
-        private Rectangle m_recTextureSouce = new Rectangle();
+        private Rectangle m_recTextureSource = new Rectangle();
         private Color m_pRandomAlphaColor = new Color();
 
         private Color m_pSunLightColor = new Color(255, 255, 255) * 0.75f;
@@ -87,10 +87,10 @@ namespace VELRALIX.CherryPokePrison.Views.Renderers
                         try
                         {
                             this.m_pCSpriteSheetTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(pCActor.Image.SpriteSheet);
-                            this.m_recTextureSouce = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(pCActor.Image.SpriteSheet, pCActor.Image.FileName);
+                            this.m_recTextureSource = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(pCActor.Image.SpriteSheet, pCActor.Image.FileName);
 
-                            this.m_vecOrigin.X = this.m_recTextureSouce.Width * 0.5f;
-                            this.m_vecOrigin.Y = this.m_recTextureSouce.Height * 0.5f;
+                            this.m_vecOrigin.X = this.m_recTextureSource.Width * 0.5f;
+                            this.m_vecOrigin.Y = this.m_recTextureSource.Height * 0.5f;
 
                             if (pCActor.RandomAlpha == true)
                             {
@@ -102,7 +102,7 @@ namespace VELRALIX.CherryPokePrison.Views.Renderers
 
                                 pSpriteBatch.Draw(this.m_pCSpriteSheetTexture,
                                    pCActor.Position + pCActor.Offset,
-                                    this.m_recTextureSouce,
+                                    this.m_recTextureSource,
                                     m_pRandomAlphaColor,
                                     MathHelper.ToRadians(pCActor.Angle),
                                     this.m_vecOrigin,
@@ -114,7 +114,7 @@ namespace VELRALIX.CherryPokePrison.Views.Renderers
                             {
                                 pSpriteBatch.Draw(this.m_pCSpriteSheetTexture,
                                     pCActor.Position + pCActor.Offset, 
-                                    this.m_recTextureSouce, 
+                                    this.m_recTextureSource, 
                                     pWhiteColor, 
                                     MathHelper.ToRadians(pCActor.Angle),
                                     this.m_vecOrigin,
