@@ -44,24 +44,22 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
     public CToasterPuzzleScreen(CStage pCStage, CMiniGame pCMiniGame)
     {
-      CLevel level = CModelLocator.GetLevel();
-      CPlayer player1 = level.GetPlayer();
+      CLevel pCLevel = CModelLocator.GetLevel();
+      CPlayer pCPlayer = pCLevel.GetPlayer();
       this.m_pCStage = pCStage;
       this.m_pCMiniGame = pCMiniGame;
       this.IsPopup = true;
-      player1.Score = 0.0f;
+      pCPlayer.Score = 0.0f;
       this.TransitionOnTime = TimeSpan.FromSeconds(0.0);
       this.TransitionOffTime = TimeSpan.FromSeconds(0.0);
-      int num1 = this.TransitionOnTime == TimeSpan.Zero ? 1 : 0;
-      if (num1 == 0)
-        return;
-      this.TransitionPosition = 0.0f;
+      if (this.TransitionOnTime == TimeSpan.Zero)
+        this.TransitionPosition = 0.0f;
     }
 
     public override void LoadContent()
     {
       if (this.m_pContentManager == null)
-        this.m_pContentManager = new ContentManager((IServiceProvider) this.ScreenManager.Game.Services, "Content");
+        this.m_pContentManager = new ContentManager(this.ScreenManager.Game.Services, "Content");
       CInputState.SetGamePadDeadZone(GamePadDeadZone.None);
       this.m_pMoire24SpriteFont = CFontFactory.GetInstance().GetGuiFont(this.ScreenManager.Game, GuiFonts.Moire24SpriteFont);
       this.m_pLinearBurn = this.m_pContentManager.Load<Effect>("LinearBurn");
@@ -82,42 +80,40 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
     public override void HandleInput(CInputState pCInputState)
     {
-      CLevel level = CModelLocator.GetLevel();
-      CPlayer player = level.GetPlayer();
-      Vector2 zero = Vector2.Zero;
+      Vector2 vecMovement = Vector2.Zero;
       PlayerIndex pPlayerIndex = CServiceLocator.GetPlayerIndex();
       if (pCInputState.PauseGame)
       {
         CAudioRenderer.PauseVoiceOver();
-        this.ScreenManager.AddScreen((CGameScreen) new CPauseMenu());
+        this.ScreenManager.AddScreen(new CPauseMenu());
       }
-      else if (pCInputState.IsMenuCancel(new PlayerIndex?(pPlayerIndex)))
+      else if (pCInputState.IsMenuCancel(pPlayerIndex))
       {
         this.m_pCMiniGame.IsSuccess = false;
         this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.Exiting;
       }
       else
       {
-        if ((double) pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.X > 0.400000005960464 || (double) pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.X < -0.400000005960464)
+        if (pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.X > 0.4f || pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.X < -0.4f)
         {
           this.m_vecMousePosition.X += pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.X * 8f;
-          if ((double) this.m_vecMousePosition.X > 1280.0 - (double) this.m_recHandSource.Width)
-            this.m_vecMousePosition.X = 1280f - (float) this.m_recHandSource.Width;
-          else if ((double) this.m_vecMousePosition.X < 0.0)
+          if (this.m_vecMousePosition.X > 1280 - this.m_recHandSource.Width)
+            this.m_vecMousePosition.X = 1280 - this.m_recHandSource.Width;
+          else if (this.m_vecMousePosition.X < 0)
             this.m_vecMousePosition.X = 0.0f;
         }
-        if ((double) pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.Y < -0.400000005960464 || (double) pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.Y > 0.400000005960464)
+        if (pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.Y < -0.4f || pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.Y > 0.4f)
         {
           this.m_vecMousePosition.Y -= pCInputState.CurrentGamePadStates[(int) pPlayerIndex].ThumbSticks.Left.Y * 8f;
-          if ((double) this.m_vecMousePosition.Y > 720.0 - (double) this.m_recHandSource.Height)
-            this.m_vecMousePosition.Y = 720f - (float) this.m_recHandSource.Height;
-          else if ((double) this.m_vecMousePosition.Y < 0.0)
+          if (this.m_vecMousePosition.Y > 720 - this.m_recHandSource.Height)
+            this.m_vecMousePosition.Y = 720 - this.m_recHandSource.Height;
+          else if (this.m_vecMousePosition.Y < 0)
             this.m_vecMousePosition.Y = 0.0f;
         }
         switch (this.m_pToasterPuzzleStateEnum)
         {
           case ToasterPuzzleStateEnum.WaitingForSelectInput:
-            if (pCInputState.IsMenuSelect(new PlayerIndex?(pPlayerIndex)))
+            if (pCInputState.IsMenuSelect(pPlayerIndex))
             {
               CActor actorClicked = this.m_pCStage.OnClick(this.m_vecMousePosition);
               if (actorClicked != null && this.m_pCMiniGame.IsMoveable(actorClicked))
@@ -128,7 +124,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.WaitingForMovementInput;
               }
             }
-            if (pCInputState.CurrentGamePadStates[(int) pPlayerIndex].Buttons.LeftShoulder != ButtonState.Pressed || pCInputState.CurrentGamePadStates[(int) pPlayerIndex].Triggers.Right < 0.800000011920929)
+            if (pCInputState.CurrentGamePadStates[(int) pPlayerIndex].Buttons.LeftShoulder != ButtonState.Pressed || pCInputState.CurrentGamePadStates[(int) pPlayerIndex].Triggers.Right < 0.8f)
               return;
             this.m_iBlinkCounter = 0;
             this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.ValidatingCode;
@@ -139,7 +135,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
               this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.ResetingTile;
               return;
             }
-            CActor pCEmptyTile = (CActor) null;
+            CActor pCEmptyTile = null;
             for (int index = 0; index < 20; ++index)
             {
               if (!this.m_pCMiniGame.TileArray[index].Enabled)
@@ -153,8 +149,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             {
               if (bHorizontal)
               {
-                zero.X = fStickX * 8f;
-                this.m_pCSelectedTile.Position += zero;
+                vecMovement.X = fStickX * 8f;
+                this.m_pCSelectedTile.Position += vecMovement;
                 if (this.m_pCSelectedTile.Position.X > pCEmptyTile.Position.X)
                   this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
                 else if (this.m_pCSelectedTile.Position.X < this.m_vecOriginalPosition.X)
@@ -168,8 +164,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             {
               if (bHorizontal)
               {
-                zero.X = fStickX * 8f;
-                this.m_pCSelectedTile.Position += zero;
+                vecMovement.X = fStickX * 8f;
+                this.m_pCSelectedTile.Position += vecMovement;
                 if (this.m_pCSelectedTile.Position.X < pCEmptyTile.Position.X)
                   this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
                 else if (this.m_pCSelectedTile.Position.X > this.m_vecOriginalPosition.X)
@@ -183,8 +179,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             {
               if (!bVertical)
                 return;
-              zero.Y = -(fStickY * 8f);
-              this.m_pCSelectedTile.Position += zero;
+              vecMovement.Y = -(fStickY * 8f);
+              this.m_pCSelectedTile.Position += vecMovement;
               if (this.m_pCSelectedTile.Position.Y > pCEmptyTile.Position.Y)
                 this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
               else if (this.m_pCSelectedTile.Position.Y < this.m_vecOriginalPosition.Y)
@@ -197,8 +193,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             {
               if (!bVertical)
                 return;
-              zero.Y = -(fStickY * 8f);
-              this.m_pCSelectedTile.Position += zero;
+              vecMovement.Y = -(fStickY * 8f);
+              this.m_pCSelectedTile.Position += vecMovement;
               if (this.m_pCSelectedTile.Position.Y < pCEmptyTile.Position.Y)
                 this.SwapTiles(this.m_pCSelectedTile, pCEmptyTile);
               else if (this.m_pCSelectedTile.Position.Y > this.m_vecOriginalPosition.Y)
@@ -237,50 +233,48 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
     private void SwapTiles(CActor pCSelectedTile, CActor pCEmptyTile)
     {
-      int index1 = 0;
-      int num = 0;
-      for (int index2 = 0; index2 < 20; ++index2)
+      int iSelectedTileIndex = 0;
+      int iEmptyTileIndex = 0;
+      for (int iIndex = 0; iIndex < 20; ++iIndex)
       {
-        if (pCSelectedTile == this.m_pCMiniGame.TileArray[index2])
+        if (pCSelectedTile == this.m_pCMiniGame.TileArray[iIndex])
         {
-          index1 = index2;
+          iSelectedTileIndex = iIndex;
           break;
         }
       }
-      for (int index2 = 0; index2 < 20; ++index2)
+      for (int iIndex = 0; iIndex < 20; ++iIndex)
       {
-        if (this.m_pCMiniGame.TileArray[index2] == pCEmptyTile)
+        if (this.m_pCMiniGame.TileArray[iIndex] == pCEmptyTile)
         {
-          num = index2;
+          iEmptyTileIndex = iIndex;
           break;
         }
       }
       pCSelectedTile.Position = pCEmptyTile.Position;
       pCEmptyTile.Position = this.m_vecOriginalPosition;
-      this.m_pCMiniGame.TileArray[index1] = pCEmptyTile;
-      this.m_pCMiniGame.TileArray[num] = pCSelectedTile;
+      this.m_pCMiniGame.TileArray[iSelectedTileIndex] = pCEmptyTile;
+      this.m_pCMiniGame.TileArray[iEmptyTileIndex] = pCSelectedTile;
       this.m_vecOriginalPosition = pCSelectedTile.Position;
     }
 
     public override void Update(GameTime pGameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
     {
-      CLevel level = CModelLocator.GetLevel();
-      CPlayer player = level.GetPlayer();
+      CLevel pCLevel = CModelLocator.GetLevel();
       base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
       if (!this.IsActive || this.ScreenState != ScreenState.Active)
         return;
       switch (this.m_pToasterPuzzleStateEnum)
       {
         case ToasterPuzzleStateEnum.TurnLightsOn:
-          this.m_fLightsAlphaOffset -= 0.0333333351f;
-          if ((double) this.m_fLightsAlphaOffset > 0.0)
+          this.m_fLightsAlphaOffset -= 1.0f / 30.0f;
+          if (this.m_fLightsAlphaOffset > 0.0f)
             break;
           this.m_fLightsAlphaOffset = 0.0f;
           this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.WaitingForSelectInput;
           break;
         case ToasterPuzzleStateEnum.WaitingForSelectInput:
-          int num1 = this.m_pCStage.OnClick(this.m_vecMousePosition) != null ? 1 : 0;
-          this.m_pMouseColor = num1 == 0 ? Color.White : Color.Black;
+          this.m_pMouseColor = this.m_pCStage.OnClick(this.m_vecMousePosition) != null ? Color.Black : Color.White;
           if (!this.IsCorrect())
             break;
           this.m_tsValidatingTimerDelay = TimeSpan.Zero;
@@ -295,35 +289,35 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
           this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.ValidatingCode;
           break;
         case ToasterPuzzleStateEnum.ResetingTile:
-          Vector2 position1 = this.m_pCSelectedTile.Position;
-          if ((double) position1.X > (double) this.m_vecOriginalPosition.X)
+          Vector2 vecPosition = this.m_pCSelectedTile.Position;
+          if (vecPosition.X > this.m_vecOriginalPosition.X)
           {
-            position1.X -= 4f;
-            if ((double) position1.X < (double) this.m_vecOriginalPosition.X)
-              position1.X = this.m_vecOriginalPosition.X;
+            vecPosition.X -= 4f;
+            if (vecPosition.X < this.m_vecOriginalPosition.X)
+              vecPosition.X = this.m_vecOriginalPosition.X;
           }
-          else if ((double) position1.X < (double) this.m_vecOriginalPosition.X)
+          else if (vecPosition.X < this.m_vecOriginalPosition.X)
           {
-            position1.X += 4f;
-            if ((double) position1.X > (double) this.m_vecOriginalPosition.X)
-              position1.X = this.m_vecOriginalPosition.X;
+            vecPosition.X += 4f;
+            if (vecPosition.X > this.m_vecOriginalPosition.X)
+              vecPosition.X = this.m_vecOriginalPosition.X;
           }
-          if ((double) position1.Y > (double) this.m_vecOriginalPosition.Y)
+          if (vecPosition.Y > this.m_vecOriginalPosition.Y)
           {
-            position1.Y -= 4f;
-            if ((double) position1.Y < (double) this.m_vecOriginalPosition.Y)
-              position1.Y = this.m_vecOriginalPosition.Y;
+            vecPosition.Y -= 4f;
+            if (vecPosition.Y < this.m_vecOriginalPosition.Y)
+              vecPosition.Y = this.m_vecOriginalPosition.Y;
           }
-          else if ((double) position1.Y < (double) this.m_vecOriginalPosition.Y)
+          else if (vecPosition.Y < this.m_vecOriginalPosition.Y)
           {
-            position1.Y += 4f;
-            if ((double) position1.Y > (double) this.m_vecOriginalPosition.Y)
-              position1.Y = this.m_vecOriginalPosition.Y;
+            vecPosition.Y += 4f;
+            if (vecPosition.Y > this.m_vecOriginalPosition.Y)
+              vecPosition.Y = this.m_vecOriginalPosition.Y;
           }
-          this.m_pCSelectedTile.Position = position1;
-          if ((double) this.m_pCSelectedTile.Position.X != (double) this.m_vecOriginalPosition.X || (double) this.m_pCSelectedTile.Position.Y != (double) this.m_vecOriginalPosition.Y)
+          this.m_pCSelectedTile.Position = vecPosition;
+          if (this.m_pCSelectedTile.Position.X != this.m_vecOriginalPosition.X || this.m_pCSelectedTile.Position.Y != this.m_vecOriginalPosition.Y)
             break;
-          this.m_pCSelectedTile = (CActor) null;
+          this.m_pCSelectedTile = null;
           this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.WaitingForSelectInput;
           break;
         case ToasterPuzzleStateEnum.ValidatingCode:
@@ -353,14 +347,14 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
           this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.Exiting;
           break;
         case ToasterPuzzleStateEnum.TurnLightsOff:
-          this.m_fLightsAlphaOffset += 0.0333333351f;
-          if ((double) this.m_fLightsAlphaOffset < 1.0)
+          this.m_fLightsAlphaOffset += 1.0f / 30.0f;
+          if (this.m_fLightsAlphaOffset < 1.0f)
             break;
           this.m_fLightsAlphaOffset = 1f;
           this.m_pToasterPuzzleStateEnum = ToasterPuzzleStateEnum.Exiting;
           break;
         case ToasterPuzzleStateEnum.Exiting:
-          level.IsMiniGameOpen = false;
+          pCLevel.IsMiniGameOpen = false;
           this.ExitScreen();
           break;
       }
@@ -369,42 +363,36 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
     public override void Draw(GameTime pGameTime)
     {
       SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
-      GraphicsDevice graphicsDevice = this.ScreenManager.GraphicsDevice;
-      Color pTintColor = new Color((int) byte.MaxValue, (int) byte.MaxValue, (int) byte.MaxValue) * this.TransitionAlpha;
-      Color color1 = new Color((int) byte.MaxValue, (int) byte.MaxValue, (int) byte.MaxValue) * this.TransitionAlpha;
-      Color color2 = new Color((int) byte.MaxValue, (int) byte.MaxValue, (int) byte.MaxValue) * 0.75f;
-      Color color3 = new Color((int) byte.MinValue, (int) byte.MinValue, (int) byte.MinValue) * this.m_fLightsAlphaOffset;
-      CLevel level = CModelLocator.GetLevel();
-      CPlayer player = level.GetPlayer();
-      Vector2 position1 = new Vector2();
-      Vector2 origin = new Vector2();
+      Color pTintColor = new Color(255, 255, 255) * this.TransitionAlpha;
+      Color pLightsOverlayColor = new Color(0, 0, 0) * this.m_fLightsAlphaOffset;
+      Vector2 vecPosition = new Vector2();
+      Vector2 vecOrigin = new Vector2();
       ITrailerRenderer trailerRenderer = CViewLocator.GetTrailerRenderer();
-      trailerRenderer.Draw(spriteBatch, pTintColor, (ITrailer) this.m_pCStage, pGameTime);
-      position1.X = 128f;
-      position1.Y = 720f - ((float)this.m_recButtonB.Height + 72f);
-      spriteBatch.Draw(this.m_pGameplayTexture, position1, new Rectangle?(this.m_recButtonB), Color.White);
-      position1.X += (float)(this.m_recButtonB.Width + 5);
-      float num = position1.Y + ((float)this.m_recButtonB.Height - (float)this.m_pMoire24SpriteFont.LineSpacing) * 0.5f;
-      position1.Y = num;
-      origin.X = -1f;
-      origin.Y = -1f;
-      spriteBatch.DrawString(this.m_pMoire24SpriteFont, "EXIT", position1, Color.Black, 0.0f, origin, 1f, SpriteEffects.None, 0.0f);
-      spriteBatch.DrawString(this.m_pMoire24SpriteFont, "EXIT", position1, Color.White);
-      spriteBatch.Draw(this.m_pGameplayTexture, this.m_vecMousePosition, new Rectangle?(this.m_recHandSource), this.m_pMouseColor * this.TransitionAlpha, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0.0f);
-      spriteBatch.Draw(this.m_pGameplayTexture, new Rectangle(0, 0, 1280, 720), new Rectangle?(this.m_recLightsOverlay), color3, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
+      trailerRenderer.Draw(spriteBatch, pTintColor, this.m_pCStage, pGameTime);
+      vecPosition.X = 128f;
+      vecPosition.Y = 720f - (this.m_recButtonB.Height + 72f);
+      spriteBatch.Draw(this.m_pGameplayTexture, vecPosition, this.m_recButtonB, Color.White);
+      vecPosition.X += this.m_recButtonB.Width + 5;
+      vecPosition.Y += (this.m_recButtonB.Height - this.m_pMoire24SpriteFont.LineSpacing) * 0.5f;
+      vecOrigin.X = -1f;
+      vecOrigin.Y = -1f;
+      spriteBatch.DrawString(this.m_pMoire24SpriteFont, "EXIT", vecPosition, Color.Black, 0.0f, vecOrigin, 1f, SpriteEffects.None, 0.0f);
+      spriteBatch.DrawString(this.m_pMoire24SpriteFont, "EXIT", vecPosition, Color.White);
+      spriteBatch.Draw(this.m_pGameplayTexture, this.m_vecMousePosition, this.m_recHandSource, this.m_pMouseColor * this.TransitionAlpha, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0.0f);
+      spriteBatch.Draw(this.m_pGameplayTexture, new Rectangle(0, 0, 1280, 720), this.m_recLightsOverlay, pLightsOverlayColor, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
     }
 
     private void DrawCircle(Vector2 vecCentrePosition, int iRadius, SpriteBatch pSpriteBatch)
     {
-      Vector2 position = new Vector2();
-      float num = 0.1f;
-      for (float index = 0.0f; (double) index < 6.28318530717959; index += num)
+      Vector2 vecPosition = new Vector2();
+      float fIncrement = 0.1f;
+      for (float fScan = 0.0f; fScan < 2 * Math.PI; fScan += fIncrement)
       {
         try
         {
-          position.X = (float) ((double) iRadius * Math.Cos((double) index));
-          position.Y = (float) ((double) iRadius * Math.Sin((double) index));
-          Vector2 vector2 = position + vecCentrePosition;
+          vecPosition.X = (float)(iRadius * Math.Cos(fScan));
+          vecPosition.Y = (float)(iRadius * Math.Sin(fScan));
+          Vector2 vecDotPosition = vecPosition + vecCentrePosition;
         }
         catch
         {
