@@ -35,7 +35,7 @@ namespace VELRALIX.CherryPokePrison
         //For Debug
         private Exception m_pException;
         private SpriteFont m_pConsoleSpriteFont;
-        private Color m_pGreenColor = new Color(115, 238, 149) * 1.0f;
+        private Color m_pGreenColor = new Color(115, 238, 149);
 
         #endregion
 

@@ -244,7 +244,6 @@ namespace VELRALIX.CherryPokePrison.Services
                     #region REMOVE FROM ITEM LIST
                     case ActionType.REMOVE_FROM_ITEM_LIST:
                         {
-                            CItem cItem = new CItem();
                             bool bFoundInList = false;
 
                             cActor = pCLevel.FindActor(Int32.Parse(values[0]));

@@ -29,7 +29,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         public override void LoadContent()
         {
-            ContentManager content = ScreenManager.Game.Content;
         }
         public override void HandleInput(CInputState pCInputState)
         {
@@ -46,7 +45,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void Draw(GameTime pGameTime)
         {
             SpriteBatch pSpriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont pSpriteFont = ScreenManager.Font;
             Color backgroundColor = new Color(0, 0, 0) * TransitionAlpha;
             Color textColor = new Color(255, 255, 255) * TransitionAlpha;
             Color headerColor = new Color(188, 69, 69) * TransitionAlpha;
@@ -67,13 +65,13 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             // draw alert!
             vecOrigin.Y = vecPosition.Y - m_recAlertSummaryWindow.Height / 2.0f + 20;
             vecOrigin.X = vecPosition.X - m_recAlertSummaryWindow.Width / 2.0f + 30;
-            vecOrigin.Y = vecPosition.Y - m_recAlertSummaryWindow.Height / 2.0f + 20 + (float)spriteFont36.LineSpacing * 0.75f;
+            vecOrigin.Y = vecPosition.Y - m_recAlertSummaryWindow.Height / 2.0f + 20 + spriteFont36.LineSpacing * 0.75f;
             vecOrigin.X = vecPosition.X - spriteFont36.MeasureString("ALERT!").X / 2;
             vecOrigin.X -= 140*1;
             pSpriteBatch.DrawString(spriteFont36, "ALERT!", vecOrigin + new Vector2(1, 1), backgroundColor);
             pSpriteBatch.DrawString(spriteFont36, "ALERT!", vecOrigin, headerColor);
             
-            vecOrigin.Y += ((float)spriteFont36.LineSpacing * 1.50f);
+            vecOrigin.Y += (spriteFont36.LineSpacing * 1.50f);
             vecOrigin.X = vecPosition.X - spriteFont30.MeasureString(m_sMessage).X / 2;
             vecOrigin.X -= 140 * 1;
             pSpriteBatch.DrawString(spriteFont30, m_sMessage, vecOrigin + new Vector2(1, 1), backgroundColor);

@@ -277,7 +277,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void HandleInput(CInputState pCInputState)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
             PlayerIndex pPlayerIndex = CServiceLocator.GetPlayerIndex();
             Viewport pViewport = ScreenManager.GraphicsDevice.Viewport;
             GamePadState pGamePadState = pCInputState.CurrentGamePadStates[(int) pPlayerIndex];
@@ -389,7 +388,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void Update(GameTime pGameTime, Boolean otherScreenHasFocus, Boolean coveredByOtherScreen)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
 
             base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
 
@@ -629,7 +627,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Color pLightsOverlayColor = new Color(0, 0, 0) * m_fLightsAlphaOffset;
 
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
 
             Vector2 vecStringPos = new Vector2();
             Vector2 vecOrigin = new Vector2();

@@ -18,7 +18,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
     internal class CControllerScreen : CGameScreen
     {
-        #region Initializtion Methods
+        #region Initialization Methods
 
         public CControllerScreen(bool bIsPopup)
         {
@@ -61,9 +61,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             SpriteFont font = ScreenManager.Font;
 
-            Color lBackgroundColor = new Color(94.0f, 104.0f, 164.0f, this.TransitionAlpha);
-            Color lInputColor = new Color(118.0f, 189.0f, 244.0f, this.TransitionAlpha);
-            Color lSlideColor = new Color(115.0f, 238.0f, 149.0f, this.TransitionAlpha);
             Color lBlackColor = new Color(0.0f, 0.0f, 0.0f, this.TransitionAlpha);
             Color lWhiteColor = new Color(255.0f, 255.0f, 255.0f, this.TransitionAlpha);
             Color lHiLiteColor = new Color(255.0f, 255.0f, 255.0f, this.TransitionAlpha);
@@ -72,7 +69,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Vector2 lPosition = Vector2.Zero;
             Texture2D lTexture2D = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.DragonGame);
             Rectangle lExitRectangle = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.DragonGame, "xbox - Controller - Button B");
-            Rectangle lArrowLeftRectangle = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.DragonGame, "Hud - Label - Forward Thrusters");
             Rectangle lArrowRightRectangle = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.DragonGame, "Hud - Label - Reverse Thrusters");
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
@@ -80,12 +76,12 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
             lRectangle = CViewLocator.GetSpriteSheetFactory().GetTextureRectangle(SpriteSheetEnum.DragonGame, "xbox - Gameplay - Controls");
 
-            spriteBatch.Draw(lTexture2D, lCenter, lRectangle, lWhiteColor, 0.0f, new Vector2((float)lRectangle.Width, (float)lRectangle.Height) / 2, 1.0f, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(lTexture2D, lCenter, lRectangle, lWhiteColor, 0.0f, new Vector2(lRectangle.Width, lRectangle.Height) / 2, 1.0f, SpriteEffects.None, 0.0f);
 
             lPosition.X = lCenter.X - ((float)lRectangle.Width / 2) +  285;
             lPosition.Y = lCenter.Y - ((float)lRectangle.Height / 2) + 100;
 
-            spriteBatch.Draw(lTexture2D, lPosition, lArrowRightRectangle, lWhiteColor, 0.0f, new Vector2((float)lArrowRightRectangle.Width, (float)lArrowRightRectangle.Height) / 2, 1.0f, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(lTexture2D, lPosition, lArrowRightRectangle, lWhiteColor, 0.0f, new Vector2(lArrowRightRectangle.Width, lArrowRightRectangle.Height) / 2, 1.0f, SpriteEffects.None, 0.0f);
 
             lPosition = new Vector2(lCenter.X - ((float)lRectangle.Width / 2) + 20, lCenter.Y + ((float)lRectangle.Height / 2) - (((float)lExitRectangle.Height) + 12));
             spriteBatch.Draw(lTexture2D, lPosition, lExitRectangle, lHiLiteColor, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);

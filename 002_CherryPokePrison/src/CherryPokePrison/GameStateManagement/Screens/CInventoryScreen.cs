@@ -371,7 +371,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             m_vecOrigin.Y = 0f;
             pCSpriteBatch.Draw( m_pGuiTexture, m_vecPanelPosition, m_recInventoryPanelSource, Color.White * TransitionAlpha, 0f, m_vecOrigin, 1f, SpriteEffects.None , 0f );
 
-            fIndex = (float)m_iSelectedItem / (float)m_pCLevel.ItemList.Count;
+            fIndex = (float)m_iSelectedItem / m_pCLevel.ItemList.Count;
             iItemsToShow = (int)( fIndex * 7 ) + 1;
 
             m_vecPosition.X = m_vecPanelPosition.X - ( m_recInventoryPanelSource.Width * 0.5f ) + 255f;
@@ -412,7 +412,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
   
                 m_vecOrigin.X = recSource.Width * 0.5f;
                 m_vecOrigin.Y = recSource.Height * 0.5f;
-                fScale = 81f / MathHelper.Max( (float)recSource.Width, (float)recSource.Height );                
+                fScale = 81f / MathHelper.Max( recSource.Width, recSource.Height );                
 
                 pCSpriteBatch.Draw( pCTexture, m_vecPosition, recSource, Color.White * TransitionAlpha, 0f, m_vecOrigin, fScale, SpriteEffects.None , 0f );
 

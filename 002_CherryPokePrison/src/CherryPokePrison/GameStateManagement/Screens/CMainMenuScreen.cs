@@ -238,8 +238,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         /// </summary>
         void BuyMenuEntrySelected(object sender, EventArgs e)
         {
-            PlayerIndex lPlayerIndex = CServiceLocator.GetPlayerIndex();
-
             ScreenManager.AddScreen(new CPurchaseScreen());
         }
 
@@ -261,8 +259,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
-            PlayerIndex lPlayerIndex = CServiceLocator.GetPlayerIndex();
-        
             base.Update(gameTime, otherScreenHasFocus,  coveredByOtherScreen);
 
             if (this.IsActive)
@@ -336,7 +332,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             lPosition.X = 126;
             lPosition.Y = 720 - 72 - m_recBackButton.Height;
             lButtonOffset.X = 0.0f;
-            lButtonOffset.Y = (float)m_recBackButton.Height;
+            lButtonOffset.Y = m_recBackButton.Height;
 
             spriteBatch.Draw(m_pGuiTexture, lPosition, m_recBackButton, Color.White * TransitionAlpha, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
             lPosition.X = lPosition.X + (m_recBackButton.Width + 5.0f);
@@ -352,7 +348,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         private void DrawMenu(GameTime pGameTime)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
             Color lUnSelectedColor = new Color(255, 255, 255) * TransitionAlpha;
             Color lShadowColor = new Color(0, 0, 0) * TransitionAlpha;
             Color lMenuOptionColor = new Color();
@@ -362,7 +357,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Vector2 lEntryOffset = new Vector2();
             Vector2 lShadowOffset = new Vector2(1.0f, 1.0f);
 
-            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
             Vector2 lMoveLocation = lOffset;
 

@@ -191,8 +191,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
       CLevel pCLevel = CModelLocator.GetLevel();
       Color colMap = new Color(255, 255, 255, TransitionAlpha);
       Color colMarker;
-      CSpriteSheetFactory pCSpriteSheetFactory = CViewLocator.GetSpriteSheetFactory();
-      Texture2D pTextureSpriteSheet = pCSpriteSheetFactory.GetTexture(SpriteSheetEnum.Gui);
 
       Viewport pCViewport = ScreenManager.GraphicsDevice.Viewport;
       Vector2 vecScrollPosition = new Vector2(-m_pMapTexture.Width * 0.5f + pCViewport.Width * 0.5f - m_vecPosition.X, -m_pMapTexture.Height * 0.5f + pCViewport.Height * 0.5f);
@@ -257,7 +255,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
     void DrawLines(GameTime pGameTime, Vector2 vecScrollPosition)
     {
       CLevel pCLevel = CModelLocator.GetLevel();
-      Viewport pCViewport = ScreenManager.GraphicsDevice.Viewport;
       Vector2 v2Start = new Vector2();
       Vector2 v2End = new Vector2();
 

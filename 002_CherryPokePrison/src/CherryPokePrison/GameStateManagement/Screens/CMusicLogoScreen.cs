@@ -38,7 +38,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         public override void LoadContent()
         {
-            Game lGame = ScreenManager.Game;
             if (m_pContentManager == null)
             {
                 m_pContentManager = new ContentManager(ScreenManager.Game.Services, "Content");
@@ -90,16 +89,14 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            Color tColor = new Color(255, 255, 255) * TransitionAlpha;
-
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
-            Vector2 m_pPosition = viewportSize / 2;
+            Vector2 vecPosition = viewportSize / 2;
            
             m_fScale = TransitionAlpha;
             m_fAngle = 0;
 
-            spriteBatch.Draw(m_pLogoTexture, m_pPosition, new Rectangle(0, 0, 1280, 720), Color.White, m_fAngle, new Vector2(640, 360), m_fScale, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(m_pLogoTexture, vecPosition, new Rectangle(0, 0, 1280, 720), Color.White, m_fAngle, new Vector2(640, 360), m_fScale, SpriteEffects.None, 0.0f);
         }
        #endregion Draw Method
     }

@@ -191,11 +191,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             //Get the common variables
             SpriteBatch pCSpriteBatch = ScreenManager.SpriteBatch;
-            Texture2D pCSpriteSheetTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.HUD_SpriteSheet);
-
-            Viewport pCViewPort = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 pCViewPortSize = new Vector2(pCViewPort.Width, pCViewPort.Height);
-            Vector2 pCViewPortCenter = pCViewPortSize / 2.0f;
 
             pCSpriteBatch.Draw(m_pStarchonTexture, Vector2.Zero,
                 Color.White * TransitionAlpha);
@@ -210,17 +205,12 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Vector2 pCPosition = new Vector2();
             Vector2 pCDropShadowOffset = new Vector2(1f, 1f);
 
-            Viewport pCViewPort = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 pCViewPortSize = new Vector2(pCViewPort.Width, pCViewPort.Height);
-            Vector2 pCViewPortCenter = pCViewPortSize / 2.0f;
-
             Texture2D pCSpriteSheetTexture = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.HUD_SpriteSheet);
 
             //draw the back button image
             pCPosition.X = 126f;
             pCPosition.Y = 648 - m_recBackButton.Height;
 
-            Vector2 recCenter = new Vector2(0, m_recBackButton.Height);
             pCSpriteBatch.Draw(pCSpriteSheetTexture, pCPosition, m_recBackButton, Color.White * TransitionAlpha);
 
             pCPosition.X += m_recBackButton.Width + 5f;

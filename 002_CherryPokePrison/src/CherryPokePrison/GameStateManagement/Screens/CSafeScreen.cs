@@ -80,8 +80,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         public override void HandleInput(CInputState pCInputState)
         {
-            CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
             PlayerIndex pPlayerIndex = CServiceLocator.GetPlayerIndex();
 
             if (pCInputState.PauseGame)
@@ -141,7 +139,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void Update(GameTime pGameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             CLevel pLevel = CModelLocator.GetLevel();
-            CPlayer pPlayer = pLevel.GetPlayer();
 
             base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
 
@@ -241,12 +238,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             SpriteBatch pSpriteBatch = ScreenManager.SpriteBatch;
 
             Color pLightsAlpha = Color.White * TransitionAlpha;
-            Color pFilmGrain = Color.White * TransitionAlpha;
-            Color pFlickeringLight = Color.White * 0.75f;
             Color pLightsOffAlpha = Color.Black * m_fLightsAlphaOffset;
 
-            CLevel pLevel = CModelLocator.GetLevel();
-            CPlayer pPlayer = pLevel.GetPlayer();
             Vector2 vecUserInterfacePosition = new Vector2();
             Vector2 vecUserInterfaceOrigin = new Vector2();
 

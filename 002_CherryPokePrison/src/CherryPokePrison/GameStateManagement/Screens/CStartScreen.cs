@@ -88,7 +88,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                 }
 
                 CServiceLocator.Register(pPlayerIndex);
-                ScreenManager.AddScreen(new CMainMenuScreen        ());
+                ScreenManager.AddScreen(new CMainMenuScreen());
             }
             else if (pCInputState.IsNewButtonPress(Buttons.Back))
                 ScreenManager.Game.Exit();

@@ -54,7 +54,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public CToiletSafeScreen(CStage pCStage, CMiniGame pCMiniGame)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
 
             // When this mini-game is opened we need to pass in the references
             this.m_pCStage = pCStage;
@@ -104,8 +103,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         //------------------------------------------------------------------------------
         public override void HandleInput(CInputState pCInputState)
         {
-            CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
             PlayerIndex pCPlayerIndex = CServiceLocator.GetPlayerIndex();
 
             // Pause this game
@@ -213,7 +210,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void Update(GameTime pGameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
 
             base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
 
@@ -330,12 +326,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             Color color = new Color(255, 255, 255) * TransitionAlpha;
-            Color imageColor = new Color(255, 255, 255) * TransitionAlpha;
-            Color shadowColor = new Color(255, 255, 255) * 0.75f;
             Color lightOffColor = new Color(0,0,0) * m_fLightsAlphaOffset;
-
-            CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
 
             // Draw prison cell with trailer logic
             CViewLocator.GetTrailerRenderer().Draw(spriteBatch, color, m_pCStage, pGameTime);

@@ -10,10 +10,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 	using Microsoft.Xna.Framework.Input;
 	using Enumerations;
 	using Models.Containers;
-	using Models.Entities;
 	using Models.Factory;
 	using Models.Locator;
-	using Services;
 	using Utilities;
 	using Views;
 	using Views.Audio;
@@ -369,7 +367,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
             // using the "IsActive" accessor.
             if (IsActive && (this.ScreenState == ScreenState.Active)) {
 				// update seconds elapsed
-				m_tsBlinkTimerDelay += pGameTime.ElapsedGameTime;;
+				m_tsBlinkTimerDelay += pGameTime.ElapsedGameTime;
 
 				if (m_tsBlinkTimerDelay > TimeSpan.FromMilliseconds(1000.0f)) {
 					if (m_bBlink == true) {

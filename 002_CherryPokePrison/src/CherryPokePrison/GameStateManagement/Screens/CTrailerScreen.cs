@@ -106,7 +106,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         /// ------------------------------------------------------------------------*/
         public CTrailerScreen(CLocation pCLocation)            
         {
-            CLevel pCLevel = CModelLocator.GetLevel();
             TransitionOnTime = TimeSpan.FromSeconds(0.0);
             TransitionOffTime = TimeSpan.FromSeconds(0.0);
             m_pCLocation = pCLocation;
@@ -204,8 +203,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void HandleInput(CInputState pCInputState)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
-            CLocation pCPlayerLocation = pCPlayer.Location;
             CActor pCHover = null;
             PlayerIndex pPlayerIndex = CServiceLocator.GetPlayerIndex();
             float fLeftThumbDeadZoneRadiusPercentage = 0.2f;
@@ -556,7 +553,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             bool coveredByOtherScreen)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCPlayer = pCLevel.GetPlayer();
             bool bCurrentCommandComplete = true;
 
             base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
@@ -655,7 +651,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                                         m_sbParsedLine.Length = 0;
                                         m_sbParsedLine.Append(
                                             CFormatText.AddLineBreaks(m_pMoire24SpriteFont,
-                                                m_pCConversation.GetCurrentLine().Text, (int)930));
+                                                m_pCConversation.GetCurrentLine().Text, 930));
 
                                         m_pStageStateEnum = StageStateEnum.DisplayingLine;
                                     }
@@ -923,8 +919,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
                 #region Adds the Particles
                 float fElapsedTime = (float)pGameTime.ElapsedGameTime.TotalSeconds;
-                float fTotalSeconds = fElapsedTime;
-                if (pCLevel.EnableExplosion && pCLevel.EnableExplosion == true)
+                if (pCLevel.EnableExplosion)
                 {
                     switch (m_pCurrentState)
                     {
@@ -933,7 +928,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                             pCLevel.EnableExplosion = false;
                             break;
                         case State.SmokePlume:
-                            CViewLocator.GetParticleRenderer().AddSmokePlumeParticles(fTotalSeconds);
+                            CViewLocator.GetParticleRenderer().AddSmokePlumeParticles(fElapsedTime);
                             break;
                         default:
                             break;

@@ -67,9 +67,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public CVendingMachineScreen(CStage pCStage, CMiniGame pCMiniGame)
             : base()
         {
-            CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCActorPlayer = pCLevel.GetPlayer();
-
             //Set State
             this.IsPopup = true;
             this.m_pCStage = pCStage;
@@ -114,9 +111,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
         public override void HandleInput(CInputState pCInputState)
         {
-            CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCActorPlayer = pCLevel.GetPlayer();
-
             PlayerIndex ePlayerIndex = CServiceLocator.GetPlayerIndex();
 
             if (pCInputState.PauseGame)
@@ -201,11 +195,10 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void Update(GameTime pGameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCActorPlayer = pCLevel.GetPlayer();
 
             base.Update(pGameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            if (this.IsActive && this.ScreenState == ScreenState.Active == true)
+            if (this.IsActive && this.ScreenState == ScreenState.Active)
             {
                 switch (m_pVendingStateEnum)
                 {
@@ -303,7 +296,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                         break;
                     case VendingStateEnum.ValidatingButtonPress:
 
-                        if (this.m_iButtonPress > (int)c_iMaximumLedButtons + 150)
+                        if (this.m_iButtonPress > c_iMaximumLedButtons + 150)
                         {
                             throw new Exception("Error: Button Exceeds the Maximum!");
                         }
@@ -405,8 +398,6 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Color pColor = new Color(255, 255, 255) * base.TransitionAlpha;
             Color pColorLightOverlay = new Color(0, 0, 0) * m_fLightsAlphaOffset;
 
-            CLevel pCLevel = CModelLocator.GetLevel();
-            CPlayer pCActorPlayer = pCLevel.GetPlayer();
             Vector2 origin = new Vector2(0, 0);
             Vector2 v2Position = new Vector2(0, 0);
 
