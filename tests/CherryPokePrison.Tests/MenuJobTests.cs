@@ -154,7 +154,7 @@ namespace VELRALIX.CherryPokePrison.Tests
             Assert.Equal(1, pCThrowingScreen.m_iUpdateCount);
 
             m_pGameFixture.ScreenManager.RemoveScreen(pCThrowingScreen);
-            typeof(CherryPokePrison).GetField("m_bCrashOccuried", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m_pGameFixture.Game, false);
+            typeof(CherryPokePrison).GetField("m_bCrashOccurred", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m_pGameFixture.Game, false);
         }
 
         private class CThrowingScreen : CGameScreen
