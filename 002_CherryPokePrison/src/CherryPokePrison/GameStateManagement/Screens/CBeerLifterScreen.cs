@@ -424,7 +424,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                             m_pCBeerTargetsList[i].Update(pGameTime);
                         }
 
-                        m_pCMiniGame.ConsomeBeer();
+                        m_pCMiniGame.ConsumeBeer();
 
                         UpdateBullet(pGameTime);
 

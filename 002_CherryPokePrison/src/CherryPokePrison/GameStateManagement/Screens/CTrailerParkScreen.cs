@@ -506,73 +506,73 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
 			if (pCPlayer.Location != null) {
 				switch (pCPlayer.GetDirection()) {
 					case DirectionType.BACKWARD:
-						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Width * HALF;
-						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Height - 2;
+						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Width * HALF;
+						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Height - 2;
 						if (pCPlayer.MountedSheep == true && pCPlayer.EnableSheep == true) {
 							pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recSheepSource[pCPlayer.GetSheep().GetFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 						} else {
 							// Normal Start - Ladder - Direction South
-							pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
+							pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 						}
 						break;
 					case DirectionType.FORWARD:
-						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Width * HALF;
-						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Height - 2;
+						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Width * HALF;
+						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Height - 2;
 						if (pCPlayer.MountedSheep == true && pCPlayer.EnableSheep == true) {
 							pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recSheepSource[pCPlayer.GetSheep().GetFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
 						} else {
 							// Normal Start - Ladder - Direction North
-							pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
+							pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
 						}
 						break;
 					case DirectionType.RIGHT:
 						// Normal Start - Ladder - Direction East
-						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Width * HALF;
-						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Height - 2;
-						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
+						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Width * HALF;
+						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Height - 2;
+						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 						break;
 					case DirectionType.LEFT:
 						// Normal Start - Ladder - Direction West
-						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Width * HALF;
-						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Height - 2;
-						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
+						m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Width * HALF;
+						m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Height - 2;
+						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 						break;
 				}
 			} else
 			switch (pCPlayer.GetDirection()) {
 				case DirectionType.BACKWARD:
-					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Width * HALF;
-					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Height - 2;
+					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Width * HALF;
+					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Height - 2;
 					if (pCPlayer.MountedSheep == true && pCPlayer.EnableSheep == true) {
 						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recSheepSource[pCPlayer.GetSheep().GetFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 						pCPlayer.FlipSheep = false;
 					} else {
 						// Normal Start - Ladder - Direction South
-						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
+						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 					}
 					break;
 				case DirectionType.FORWARD:
-					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Width * HALF;
-					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame()].Height - 2;
+					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Width * HALF;
+					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame()].Height - 2;
 					if (pCPlayer.MountedSheep == true && pCPlayer.EnableSheep == true) {
 						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recSheepSource[pCPlayer.GetSheep().GetFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
 						pCPlayer.FlipSheep = true;
                     } else {
 						// Normal Start - Ladder - Direction North
-						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
+						pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame()], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
 					}
 					break;
 				case DirectionType.RIGHT:
 					// Normal Start - Ladder - Direction East
-					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Width * HALF;
-					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Height - 2;
-					pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
+					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Width * HALF;
+					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Height - 2;
+					pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 					break;
 				case DirectionType.LEFT:
 					// Normal Start - Ladder - Direction West
-					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Width * HALF;
-					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4].Height - 2;
-					pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnitmationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
+					m_vecOrigin.X = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Width * HALF;
+					m_vecOrigin.Y = m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4].Height - 2;
+					pSpriteBatch.Draw(pSpriteSheetTexture, m_vecPosition, m_recAvatarSource[pCPlayer.GetAnimationFrame() + 4], Color.White * TransitionAlpha, 0.0f, m_vecOrigin, 1.0f, SpriteEffects.None, 0.0f);
 					break;
 			}
 			// Only draw Clydes sheep if sheep is in play.

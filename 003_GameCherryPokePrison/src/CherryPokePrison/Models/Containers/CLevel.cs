@@ -296,7 +296,7 @@ namespace VELRALIX.CherryPokePrison.Models.Containers {
                 }
 
                 // check to see if its the proper entry point.
-                if ((string)pCCommand.Param1 == pText.ToString()) {
+                if (pCCommand.Param1 == pText.ToString()) {
                     pCCommand.SetComplete(true);
                     break;
                 }
@@ -522,14 +522,14 @@ namespace VELRALIX.CherryPokePrison.Models.Containers {
             for (int iIndex = 0; iIndex < aElements.Length; iIndex++) {
                 aWordCounter[iIndex] = 0;
 
-                foreach (CConversation pCConverstaion in m_pCConversationList) {
-                    foreach (CLine pCLine in pCConverstaion.LineList) {
+                foreach (CConversation pCConversation in m_pCConversationList) {
+                    foreach (CLine pCLine in pCConversation.LineList) {
                         if (pCLine.Text.Length >= aElements[iIndex].Length && pCLine.Text.Left(aElements[iIndex].Length) == aElements[iIndex]) {
                             aWords = pCLine.Text.Right(pCLine.Text.Length - aElements[iIndex].Length).Split(' ');
 
                             // check to see if its the current level
-                            if (pCConverstaion.OID >= iAct * 10000 && pCConverstaion.OID < (iAct + 1) * 10000) {
-                                if (pCConverstaion.ExcludeWordCount == false) {
+                            if (pCConversation.OID >= iAct * 10000 && pCConversation.OID < (iAct + 1) * 10000) {
+                                if (pCConversation.ExcludeWordCount == false) {
                                     aWordCounter[iIndex] += aWords.Length;
                                     iWordCount += aWords.Length;
                                 } else {

@@ -90,7 +90,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
             return m_enumDirection;
         }
 
-        public int GetAnitmationFrame()
+        public int GetAnimationFrame()
         {
             return m_iFrame;
         }
@@ -119,7 +119,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
             m_bFootstepSound = false;
             m_bLadderSound = false;
 
-            if ((float)CVectorUtility.CalculateDistance(m_pCPlayer.GetPosition(), m_vecPosition) > 200.0f && (float)(m_vecPosition.X - m_pCPlayer.GetPosition().X) != 0)
+            if ((float)CVectorUtility.CalculateDistance(m_pCPlayer.GetPosition(), m_vecPosition) > 200.0f && (m_vecPosition.X - m_pCPlayer.GetPosition().X) != 0)
             {
                 if (m_pElapsedTime > TimeSpan.FromMilliseconds(100))
                 {

@@ -57,37 +57,37 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
 				iIndex++;
 			}
 
-			int i = 0, ii = 0;
+			int iEmptyIndex = 0, iRandomIndex = 0;
 			CActor pCActor = null;
 			Vector2 vecSwap = new Vector2();
 
 			for ( int iRandom = 0 ; iRandom < 2000 ; iRandom++ )
 			{
-				ii = (int) CRandonUtility.RandomBetween( 0, 19 );
+				iRandomIndex = (int) CRandonUtility.RandomBetween( 0, 19 );
 
-				if ( IsMoveable( m_pCTileArray[ ii ] ) )
+				if ( IsMoveable( m_pCTileArray[ iRandomIndex ] ) )
 				{
-					for ( int ij = 0 ; ij < 20 ; ij++ )
+					for ( int iTileIndex = 0 ; iTileIndex < 20 ; iTileIndex++ )
 					{
-						if ( !m_pCTileArray[ ij ].Enabled )
+						if ( !m_pCTileArray[ iTileIndex ].Enabled )
 						{
-							i = ij;
+							iEmptyIndex = iTileIndex;
 
 							break;
 						}
 					}
 
-					if ( i != ii )
+					if ( iEmptyIndex != iRandomIndex )
 					{
-						pCActor = m_pCTileArray[ i ];
+						pCActor = m_pCTileArray[ iEmptyIndex ];
 
-						m_pCTileArray[ i ] = m_pCTileArray[ ii ];
-						m_pCTileArray[ ii ] = pCActor;
+						m_pCTileArray[ iEmptyIndex ] = m_pCTileArray[ iRandomIndex ];
+						m_pCTileArray[ iRandomIndex ] = pCActor;
 
-						vecSwap = m_pCTileArray[ i ].Position;
+						vecSwap = m_pCTileArray[ iEmptyIndex ].Position;
 
-						m_pCTileArray[ i ].Position = m_pCTileArray[ ii ].Position;
-						m_pCTileArray[ ii ].Position = vecSwap;
+						m_pCTileArray[ iEmptyIndex ].Position = m_pCTileArray[ iRandomIndex ].Position;
+						m_pCTileArray[ iRandomIndex ].Position = vecSwap;
 					}
 				}
 			}
@@ -112,7 +112,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
 			else
 				m_fQueueFromRightKeg += ( iBeers * 0.7826667f );
 		}
-		public void ConsomeBeer()
+		public void ConsumeBeer()
 		{
 			if ( m_fQueueFromLeftKeg > 0.0f )
 			{

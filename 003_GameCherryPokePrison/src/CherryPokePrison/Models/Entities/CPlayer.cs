@@ -344,7 +344,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
             return (m_enumDirection);
         }
 
-        public int GetAnitmationFrame()
+        public int GetAnimationFrame()
         {
             return (m_iFrame);
         }
@@ -456,7 +456,6 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
             {
                 fAngle = fAngle + MathHelper.ToRadians(360f);
             }
-            float fDegrees = MathHelper.ToDegrees(fAngle);
 
             // East/West positions
             if (Math.Abs(CVectorUtility.CalculateAngleDifference(fAngle, 0)) < MathHelper.ToRadians(5))

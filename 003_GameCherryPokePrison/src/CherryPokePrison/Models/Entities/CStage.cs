@@ -138,7 +138,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities {
             }
         }
 
-        public bool OnHover(Vector2 vecPosistion) {
+        public bool OnHover(Vector2 vecPosition) {
             CLevel pCLevel = CModelLocator.GetLevel();
 
             var pOrderedActor =
@@ -147,7 +147,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities {
                 select element;
 
             foreach (CActor pCActor in pOrderedActor) {
-                if (pCActor.Intersects(vecPosistion, pCActor.Scale) && pCActor.Enabled) {
+                if (pCActor.Intersects(vecPosition, pCActor.Scale) && pCActor.Enabled) {
                     var pCConversation = pCLevel.FindConversation(pCActor, false);
                     if (pCConversation != null) {
                         return true;
@@ -160,7 +160,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities {
             return false;
         }
 
-        public CActor OnClick(Vector2 vecPosistion) {
+        public CActor OnClick(Vector2 vecPosition) {
             CActor pCOnClickedActor = null;
             var pOrderedActor =
                 from element in m_pCActorList
@@ -173,7 +173,7 @@ namespace VELRALIX.CherryPokePrison.Models.Entities {
                     pCCircle.CalcTransformedPosition(pCActor.Position + pCActor.Offset, MathHelper.ToRadians(pCActor.Angle), pCActor.Scale);
                 }
 
-                if (pCActor.Intersects(vecPosistion, pCActor.Scale) && pCActor.Enabled) {
+                if (pCActor.Intersects(vecPosition, pCActor.Scale) && pCActor.Enabled) {
                     pCOnClickedActor = pCActor;
                     break;
                 }

@@ -29,7 +29,7 @@ namespace VELRALIX.CherryPokePrison.Models.Factory
             return m_pCModelFactory;
         }
 
-		private Int32	g_iInitialLocationOID = 20;
+		private Int32	m_iInitialLocationOID = 20;
 
 		private static CModelFactory		m_pCModelFactory = null;
 		private static StringBuilder		m_sbText = new StringBuilder(1, 50);
@@ -485,7 +485,7 @@ namespace VELRALIX.CherryPokePrison.Models.Factory
 				CHamsterBall pCHamsterBall	= new CHamsterBall(pCPlayer);
 				pCPlayer.HamsterBall		= pCHamsterBall;
 				pCLevel.SetPlayer(pCPlayer);
-				pCLevel.GetPlayer().Location = pCLevel.FindLocationByOID(g_iInitialLocationOID);
+				pCLevel.GetPlayer().Location = pCLevel.FindLocationByOID(m_iInitialLocationOID);
 
 				pCLevel.ScriptCommandList	= new List<CCommand>();
 
