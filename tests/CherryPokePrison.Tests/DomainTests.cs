@@ -44,6 +44,19 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         [Fact]
+        public void TheHamsterBallRollsTowardsThePlayerFacingTheWayItRolls()
+        {
+            CHamsterBall pCHamsterBall = new CHamsterBall(new CPlayer()) { Position = new Vector2(400, 0) };
+            pCHamsterBall.Update(new GameTime());
+            Assert.Equal(398f, pCHamsterBall.Position.X);
+            Assert.Equal(DirectionType.LEFT, pCHamsterBall.GetDirection());
+
+            pCHamsterBall.Position = new Vector2(-400, 0);
+            pCHamsterBall.Update(new GameTime());
+            Assert.Equal(DirectionType.DIRECTION_RIGHT, pCHamsterBall.GetDirection());
+        }
+
+        [Fact]
         public void ConversationMovesThroughItsLinesAndAnswers()
         {
             CLine pCFirst = Line(1, 2);

@@ -122,6 +122,13 @@ namespace VELRALIX.CherryPokePrison.Tests
         }
 
         [Fact]
+        public void ABigHeadMovesFromWhereItWasReset()
+        {
+            Run(Script("SET_BIG_HEAD_X 1 100"), 10);
+            Assert.Equal(new Vector2(100, 760), m_pCLevel.GetBigHeadList()[0].Position);
+        }
+
+        [Fact]
         public void TheCreditsCommandShowsTheCreditsOverTheMainMenu()
         {
             Run(Script("CREDITS"), 10);

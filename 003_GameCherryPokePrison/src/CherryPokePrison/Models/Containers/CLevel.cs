@@ -49,7 +49,7 @@ namespace VELRALIX.CherryPokePrison.Models.Containers {
             m_pCPlayer.Initialize();
             CBigHead pCP1BigHead = new CBigHead();
             pCP1BigHead.Reset();
-            m_pCBigHeadList.Add(new CBigHead());
+            m_pCBigHeadList.Add(pCP1BigHead);
 
             CBigHead pCP2BigHead = new CBigHead();
             pCP2BigHead.Reset();

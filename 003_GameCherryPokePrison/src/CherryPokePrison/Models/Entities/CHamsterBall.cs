@@ -145,6 +145,8 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
                 // Facing right
                 if (m_vecPosition.X < m_pCPlayer.GetPosition().X)
                 {
+                    m_enumDirection = DirectionType.DIRECTION_RIGHT;
+
                     // Fly to the right
                     m_vecPosition.X += 2f;
 
@@ -164,6 +166,8 @@ namespace VELRALIX.CherryPokePrison.Models.Entities
                 // Facing left
                 else
                 {
+                    m_enumDirection = DirectionType.LEFT;
+
                     // Fly to the left
                     m_vecPosition.X -= 2f;
 

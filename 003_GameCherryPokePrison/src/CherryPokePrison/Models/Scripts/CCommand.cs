@@ -89,7 +89,7 @@ namespace VELRALIX.CherryPokePrison.Models.Scripts
 
         public bool IsReady()
         {
-            if (!m_bIsDead && m_pElapsedTime >= TimeSpan.FromSeconds(m_lCommandDelay))
+            if (!m_bIsDead && m_pElapsedTime >= TimeSpan.FromMilliseconds(m_lCommandDelay))
             {
                 return true;
             }
