@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using VELRALIX.CherryPokePrison.GameStateManagement;
 using VELRALIX.CherryPokePrison.Models.Containers;
@@ -159,6 +160,25 @@ namespace VELRALIX.CherryPokePrison.Tests
                 TopScreen.HandleInput(pCInputState);
                 TopScreen.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0)), false, false);
                 pCInputState.LastGamePadStates[(int)CServiceLocator.GetPlayerIndex()] = pCInputState.CurrentGamePadStates[(int)CServiceLocator.GetPlayerIndex()];
+            }
+        }
+
+        /// <summary>
+        /// The pixels of the screen drawn alone on black, as the game draws it.
+        /// </summary>
+        public Color[] Picture(CGameScreen pCGameScreen)
+        {
+            using (RenderTarget2D pRenderTarget = new RenderTarget2D(Game.GraphicsDevice, 1280, 720))
+            {
+                Game.GraphicsDevice.SetRenderTarget(pRenderTarget);
+                Game.GraphicsDevice.Clear(Color.Black);
+                ScreenManager.SpriteBatch.Begin();
+                pCGameScreen.Draw(new GameTime());
+                ScreenManager.SpriteBatch.End();
+                Game.GraphicsDevice.SetRenderTarget(null);
+                Color[] aPixels = new Color[1280 * 720];
+                pRenderTarget.GetData(aPixels);
+                return aPixels;
             }
         }
 

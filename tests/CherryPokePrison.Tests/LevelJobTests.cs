@@ -1,5 +1,7 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using VELRALIX.CherryPokePrison.GameStateManagement;
 using VELRALIX.CherryPokePrison.Models.Containers;
@@ -38,6 +40,8 @@ namespace VELRALIX.CherryPokePrison.Tests
 
             m_pGameFixture.Travel(new Vector2(1, 0), 22);
             m_pGameFixture.Travel(new Vector2(-1, 0), 20);
+            m_pGameFixture.Travel(new Vector2(0.7f, -0.7f), 24);
+            m_pGameFixture.Travel(new Vector2(0, 1), 20);
             m_pGameFixture.Travel(new Vector2(0, -1), 24);
             m_pGameFixture.Send(Buttons.A);
             Assert.True(CAudioRenderer.IsSoundPlaying("Clyde.Says.Locked"));
@@ -88,6 +92,8 @@ namespace VELRALIX.CherryPokePrison.Tests
 
             m_pGameFixture.Send(Buttons.B);
             m_pGameFixture.RunUntil(() => m_pGameFixture.TopScreen is CTrailerParkScreen && !m_pCLevel.InTrailer);
+            Assert.True(GameFixture.Field<Effect>(pCTrailerScreen, "m_pLinearBurn").IsDisposed);
+            m_pGameFixture.RunUntil(() => GameFixture.Field<SoundEffectInstance>(CAudioRenderer.GetInstance, "m_pVoiceOverInstance") == null);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using VELRALIX.CherryPokePrison.GameStateManagement;
 using VELRALIX.CherryPokePrison.Models.Locator;
 using VELRALIX.CherryPokePrison.Models.Scripts;
 using VELRALIX.CherryPokePrison.Views.Audio;
+using VELRALIX.CherryPokePrison.Views.Factory;
 using Xunit;
 
 namespace VELRALIX.CherryPokePrison.Tests
@@ -99,6 +100,8 @@ namespace VELRALIX.CherryPokePrison.Tests
             try
             {
                 m_pGameFixture.Frames(30);
+                Assert.Equal(CFontFactory.GetInstance().GetGuiFont(m_pGameFixture.Game, GuiFonts.MoireExtraBold18SpriteFont).LineSpacing,
+                    GameFixture.Field<int>(m_pGameFixture.TopScreen, "m_iActMenuVerticalMaximum"));
                 m_pGameFixture.Send(Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadDown, Buttons.A);
                 RunUntilTop<CCreditsScreen>();
                 m_pGameFixture.Send(Buttons.B);
@@ -129,6 +132,7 @@ namespace VELRALIX.CherryPokePrison.Tests
 
             m_pGameFixture.Send(Buttons.Start, Buttons.DPadDown, Buttons.A);
             RunUntilTop<CControllerScreen>();
+            Assert.Contains(new Color(153, 27, 15), m_pGameFixture.Picture(m_pGameFixture.TopScreen));
             m_pGameFixture.Send(Buttons.B);
             RunUntilTop<CPauseMenu>();
             m_pGameFixture.Send(Buttons.DPadDown, Buttons.A);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using VELRALIX.CherryPokePrison.Enumerations;
 using VELRALIX.CherryPokePrison.GameStateManagement;
@@ -138,6 +140,7 @@ namespace VELRALIX.CherryPokePrison.Tests
                 m_pGameFixture.Send(Buttons.B);
             }
             AssertResult(bWin);
+            Assert.True(GameFixture.Field<Effect>(pCToasterPuzzleScreen, "m_pLinearBurn").IsDisposed);
         }
 
         [Theory]
@@ -169,6 +172,13 @@ namespace VELRALIX.CherryPokePrison.Tests
             }
             else
             {
+                // A long sequence draws each of the five buttons about as often.
+                m_pGameFixture.Fast(() => pState() == VendingStateEnum.WaitingForInput);
+                typeof(CVendingMachineScreen).GetField("m_iLevel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pCVendingMachineScreen, 5000);
+                typeof(CVendingMachineScreen).GetField("m_pVendingStateEnum", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pCVendingMachineScreen, VendingStateEnum.ChooseFlashSequenceProcess);
+                pCVendingMachineScreen.Update(new GameTime(), false, false);
+                List<int> pCButtonPressList = GameFixture.Field<List<int>>(pCVendingMachineScreen, "m_iButtonPressList");
+                Assert.All(Enumerable.Range(151, 5), iButton => Assert.InRange(pCButtonPressList.Count(iPress => iPress == iButton), 850, 1150));
                 m_pGameFixture.Send(Buttons.B);
             }
             AssertResult(bWin);

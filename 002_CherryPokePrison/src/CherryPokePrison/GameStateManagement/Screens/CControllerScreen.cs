@@ -64,7 +64,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             Color lBlackColor = new Color(0.0f, 0.0f, 0.0f, this.TransitionAlpha);
             Color lWhiteColor = new Color(255.0f, 255.0f, 255.0f, this.TransitionAlpha);
             Color lHiLiteColor = new Color(255.0f, 255.0f, 255.0f, this.TransitionAlpha);
-            Color lWhiteBlueColor = new Color(153.0f, 27.0f, 15.0f, this.TransitionAlpha);
+            Color lWhiteBlueColor = new Color(153, 27, 15) * this.TransitionAlpha;
             Rectangle lRectangle = new Rectangle();
             Vector2 lPosition = Vector2.Zero;
             Texture2D lTexture2D = CViewLocator.GetSpriteSheetFactory().GetTexture(SpriteSheetEnum.DragonGame);

@@ -77,7 +77,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         public override void LoadContent()
         {
             this.m_pCMoireExtraBold24SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold24SpriteFont);
-            this.m_pCMoireExtraBold18SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold24SpriteFont);
+            this.m_pCMoireExtraBold18SpriteFont = CFontFactory.GetInstance().GetGuiFont(ScreenManager.Game, GuiFonts.MoireExtraBold18SpriteFont);
             CInputState.SetGamePadDeadZone(GamePadDeadZone.IndependentAxes);
 
             this.m_iActMenuVerticalMaximum = this.m_pCMoireExtraBold18SpriteFont.LineSpacing;

@@ -65,6 +65,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
 
     public override void UnloadContent()
     {
+      m_pContentManager.Dispose();
+      m_pContentManager = null;
     }
 
     public override void HandleInput(CInputState pCInputState)

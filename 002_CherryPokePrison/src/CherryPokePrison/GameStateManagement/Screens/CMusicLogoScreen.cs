@@ -89,6 +89,8 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
+            Color tColor = new Color(255, 255, 255) * TransitionAlpha;
+
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
             Vector2 vecPosition = viewportSize / 2;
@@ -96,7 +98,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
             m_fScale = TransitionAlpha;
             m_fAngle = 0;
 
-            spriteBatch.Draw(m_pLogoTexture, vecPosition, new Rectangle(0, 0, 1280, 720), Color.White, m_fAngle, new Vector2(640, 360), m_fScale, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(m_pLogoTexture, vecPosition, new Rectangle(0, 0, 1280, 720), tColor, m_fAngle, new Vector2(640, 360), m_fScale, SpriteEffects.None, 0.0f);
         }
        #endregion Draw Method
     }

@@ -76,6 +76,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
       CModelLocator.GetLevel().ClearRobotList();
       CModelLocator.GetLevel().BulletList.Clear();
       CInputState.SetVibration(CServiceLocator.GetPlayerIndex(), 0.0f, 0.0f);
+      this.m_pContentManager.Unload();
     }
 
     public override void HandleInput(CInputState pCInputState)

@@ -299,7 +299,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement {
                 if (pCInputState.CurrentGamePadStates[(int)pCPlayerIndex].ThumbSticks.Left.Y < -STICK_DEADZONE) {
                     fTargetAngle = MathHelper.ToRadians(180);
                     bMove = true;
-                } 
+                } else
                	if (pCInputState.CurrentGamePadStates[(int)pCPlayerIndex].ThumbSticks.Left.Y > STICK_DEADZONE) {
                     fTargetAngle = MathHelper.ToRadians(0);
                     bMove = true;

@@ -191,6 +191,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
         {
             CInputState.SetVibration(
                 CServiceLocator.GetPlayerIndex(), 0.0f, 0.0f);
+            m_pContentManager.Unload();
         }
 
         /// <summary>

@@ -225,7 +225,7 @@ namespace VELRALIX.CherryPokePrison.GameStateManagement
                         this.m_iButtonPressList.Clear();
                         for (int i = 0; i < m_iLevel; i++)
                         {
-                            int iRandom = (int)(CRandonUtility.RandomBetween(151.0f, 155.0f) + 0.5f);
+                            int iRandom = 151 + (int)CRandonUtility.RandomBetween(0.0f, 5.0f);
                             this.m_iButtonPressList.Add(iRandom);
                         }
 

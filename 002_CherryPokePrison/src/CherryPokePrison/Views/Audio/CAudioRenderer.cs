@@ -126,8 +126,10 @@ namespace VELRALIX.CherryPokePrison.Views.Audio
         /// </summary>
         public static void CleanUpVoiceOverFiles()
         {
-            if (m_pCAudioRenderer.m_pVoiceOverInstance == null)
+            if (m_pCAudioRenderer.m_pVoiceOverInstance != null && m_pCAudioRenderer.m_pVoiceOverInstance.State == SoundState.Stopped)
             {
+                m_pCAudioRenderer.m_pVoiceOverInstance.Dispose();
+                m_pCAudioRenderer.m_pVoiceOverInstance = null;
                 m_pCAudioRenderer.m_pVoiceOversContentManager.Unload();
             }
         }
@@ -723,6 +725,17 @@ namespace VELRALIX.CherryPokePrison.Views.Audio
                     }
                     m_pMusicInstanceDictionary.Clear();
                     m_pMusicInstanceDictionary = null;
+
+                    if (m_pMusicInstance != null)
+                    {
+                        m_pMusicInstance.Dispose();
+                    }
+                    if (m_pVoiceOverInstance != null)
+                    {
+                        m_pVoiceOverInstance.Dispose();
+                    }
+                    m_pMusicContentManager.Dispose();
+                    m_pVoiceOversContentManager.Dispose();
                 }
             }
             finally
